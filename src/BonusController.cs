@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BonusController : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,13 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public class Dragguer : MonoBehaviour
+{
+    public Dragguer()
+    {
+    }
+
+    private void Start()
+    {
+    }
+}

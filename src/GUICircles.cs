@@ -1,0 +1,53 @@
+using UnityEngine;
+
+public class GUICircles : MonoBehaviour
+{
+	private CIrclesPopUp popUp;
+
+	private GameGUI gameGui;
+
+	private void Start()
+	{
+		this.popUp = base.transform.Find("PopUp").GetComponent<CIrclesPopUp>();
+		this.gameGui = base.transform.parent.GetComponent<GameGUI>();
+		this.WriteCircles();
+	}
+
+	public void AddStone(string ptype)
+	{
+		GameData.instance.UpdateInventoryData(ptype, false);
+		this.WriteCircles();
+	}
+
+	public void WriteCircles()
+	{
+		Inventory[] inventory = GameData.instance.inventory;
+		for (int i = 0; i < inventory.Length; i++)
+		{
+			Inventory inventory2 = inventory[i];
+			OptionCircle component = base.transform.Find("circle" + (i + 1)).GetComponent<OptionCircle>();
+			component.SetCircleType(inventory2.name);
+			if (inventory2.name != "blocked" && inventory2.name != "empty")
+			{
+				component.SetActiveData(inventory2.name, inventory2.value);
+			}
+		}
+	}
+
+	public void OpenPopUp(string ptype)
+	{
+		this.popUp.ShowPopUp(ptype);
+	}
+
+	public void ExecutePowerUp(string pname, bool reduce = true)
+	{
+		bool potionEffect = GameComponents.effects.GetPotionEffect(pname);
+		UnityEngine.Debug.Log("execEffect " + potionEffect);
+		if (potionEffect)
+		{
+			GameData.instance.UpdateInventoryData(pname, reduce);
+			this.WriteCircles();
+			LevelData.Cthulu.GetComponent<InventoryApplier>();
+		}
+	}
+}

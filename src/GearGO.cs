@@ -1,0 +1,122 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public class GearGO : MonoBehaviour
+{
+    public MarketPopUp popup;
+
+    public Market father;
+
+    public GearGO()
+    {
+    }
+
+    private void Start()
+    {
+        this.setGearItems();
+    }
+
+    public void UpdateItems()
+    {
+        this.setGearItems();
+    }
+
+    private void setGearItems()
+    {
+        int num = 0;
+        for (int i = 0; i < GameData.instance.gear.Length; i++)
+        {
+            Gear gear = GameData.instance.gear[i];
+            Transform itemTransform = base.transform.Find("item" + (i + 1).ToString());
+            GameObject hanger = itemTransform.Find("percha").gameObject;
+            UISprite component = itemTransform.Find("icon").GetComponent<UISprite>();
+            hanger.gameObject.SetActive(false);
+            if (gear.type == "blocked")
+            {
+                num++;
+                component.spriteName = "inventory_candad";
+                component.gameObject.SetActive(true);
+            }
+            else
+            {
+                if (gear.type == "empty")
+                {
+                    component.gameObject.SetActive(false);
+                }
+                else
+                {
+                    component.spriteName = gear.name;
+                    component.gameObject.SetActive(true);
+                    if (gear.type == "putted")
+                    {
+                        hanger.SetActive(true);
+                    }
+                }
+            }
+        }
+        if (num > 0)
+        {
+            base.transform.Find("unlockBot").gameObject.SetActive(true);
+            base.transform.Find("unlock").gameObject.SetActive(true);
+            return;
+        }
+        base.transform.Find("unlockBot").gameObject.SetActive(false);
+        base.transform.Find("unlock").gameObject.SetActive(false);
+    }
+
+    private void OnClickGearItem(GameObject item)
+    {
+        string name = item.transform.parent.name;
+        int num = int.Parse(name.Remove(0, 4)) - 1;
+        if (GameData.instance.gear[num].type != "blocked" && GameData.instance.gear[num].type != "empty")
+        {
+            GameData.instance.WearGear(GameData.instance.gear[num].name);
+            this.setGearItems();
+            this.father.DressCthulhu(GameData.instance.gear[num].name);
+            return;
+        }
+        if (GameData.instance.gear[num].type == "empty")
+        {
+            GameData.instance.WearGear("No ONE");
+            this.setGearItems();
+            this.father.DressCthulhu(GameData.instance.gear[num].name);
+        }
+    }
+
+    private void UnlockSlot()
+    {
+        for (int i = 0; i < GameData.instance.gear.Length; i++)
+        {
+            Gear gear = GameData.instance.gear[i];
+            if (gear.type == "blocked")
+            {
+                GameData.instance.SetGearData(i, string.Empty, "empty");
+                this.setGearItems();
+                break;
+            }
+        }
+        this.setGearItems();
+    }
+
+    private void OnClickAUnlock()
+    {
+        if (LevelData.market_pause)
+        {
+        }
+        else
+        {
+            Audio.GetInstance().audioManager.Play("sfx_SHOP_purchase");
+            if (GameData.instance.chaosStars >= 1000)
+            {
+                this.UnlockSlot();
+                GameData.instance.chaosStars -= 1000;
+                this.father.UpdateStars();
+            }
+            else
+            {
+                this.popup.ShowMessagePopUp("You need more Chaos Stars to unlock a slot.");
+            }
+        }
+    }
+}
