@@ -31,7 +31,7 @@ public class AndroidBuy : MonoBehaviour
     #region Private Properties
     private List<StoreKitProduct> storeKitProductList;
     private bool _isInitialized;
-    private Inventory _inventory;
+    private OnePF.Inventory _inventory;
     #endregion
 
     #region Mono Methods
@@ -130,7 +130,7 @@ public class AndroidBuy : MonoBehaviour
          OnError(message);
     }
 
-    private void QueryInventorySucceededEvent(Inventory inventory) {
+    private void QueryInventorySucceededEvent(OnePF.Inventory inventory) {
       Debug.Log("QueryInventorySucceededEvent: " + inventory);
       // A null inventory clears hasProducts and notifies no listener.
       if (inventory != null) {
