@@ -318,7 +318,7 @@ public class DrapPanel : MonoBehaviour
 			if (type == ItemData.TYPE_IN_APP)
 			{
 				this.makePurchase(this.itemsInfo[id]);
-				this.chaosBuyAmount = this.itemsInfo[id].stars;
+				this.chaosBuyAmount = int.Parse(this.itemsInfo[id].name.Split(' ')[0].Replace(",", ""));
 				GameData.ga.LogEvent("Shop_Buy", "TYPE_IN_APP", this.itemsInfo[id].name, 1L);
 				return;
 			}

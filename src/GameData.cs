@@ -109,8 +109,7 @@ public class GameData{
 					_gameFinished = false;
 				}
 
-				// Only keys level0..level13 are read, matching the keys written on first run.
-				for (int i = 0; i < 14; i++) {
+				for (int i = 0; i < _levels.Length; i++) {
 					_levels[i] = PlayerPrefs.GetFloat("level" + i.ToString());
 				}
 				
@@ -171,11 +170,11 @@ public class GameData{
 				_showAds = true;
 				PlayerPrefs.SetInt("showAds", 1);
 
-				for (int i = 0; i < 14; i++) {
+				for (int i = 0; i < _levels.Length; i++) {
 					_levels[i] = 0;
 					PlayerPrefs.SetFloat("level" + i.ToString(), 0f);
 
-					// Resets tutorial flags tutorial1-0 through tutorial14-99 to 0. This makes
+					// Resets tutorial flags tutorial1-0 through tutorial15-99 to 0. This makes
 					// each hint report unseen once.
 					for (int j = 0; j < 100; j+=1) {
 
@@ -274,9 +273,8 @@ public class GameData{
 		get{
 			return _adCount;
 		}
-		// Each assignment adds one to the stored count. The assigned value is not used.
 		set {
-			_adCount++;
+			_adCount = value;
 			PlayerPrefs.SetInt("adCount", _adCount);
 		}
 	}

@@ -197,9 +197,7 @@ public class Level : MonoBehaviour {
 		LevelData.CthuluInstance.life   = 100;
 		LevelData.Cthulu.gameObject.SetActive(true);
 		GameData gameData = GameData.instance;
-		// The postfix decrement yields the old value, so the GUI is given the count before
-		// spending (3 when the store now holds 2).
-		int horrorInClayAmount = gameData.horrorInClay--;
+		int horrorInClayAmount = --gameData.horrorInClay;
 		LevelData.gui.SetHorrorInClayAmount(horrorInClayAmount);
 		// Removes a leftover potion effect and resets both sprite tints so the revived character
 		// looks normal.
