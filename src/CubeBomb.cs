@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// A falling block of Yuggothian tok'l. Only the giant form's punches, spells and the unstoppable
+/// hat reach it; it drops building loot.
+/// </summary>
+public class CubeBomb : MonoBehaviour {
+
+	public float energy = 20;
+
+	/// <summary>
+	/// At zero energy it explodes, drops its loot and is destroyed; later hits are ignored.
+	/// </summary>
+	public void ReceiveDamage (float damage) {
+		if (energy <= 0) {
+			return;
+		}
+		energy -= damage;
+		if (energy <= 0) {
+			GameObject explosion = GameComponents.effects.getEffect(Effects.Types.RANDOM_EXPLOSION);
+			if (explosion != null) {
+				explosion.transform.parent = transform.parent;
+				explosion.transform.position = transform.position;
+				explosion.SetActive(true);
+			}
+			LevelData.level.lootManager.GetLoot(transform.position, LootItem.LootSource.BUILDING);
+			Destroy(gameObject);
+		}
+	}
+}

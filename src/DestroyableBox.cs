@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// A piece of a building. Hits wear its energy down; at zero it explodes, drops building loot and
+/// is destroyed. A box tagged Steppable blows up at once when Cthulhu steps on it.
+/// </summary>
+public class DestroyableBox : MonoBehaviour {
+
+	public float energy = 10;
+
+	public void ReceiveDamage (float damage) {
+		if (energy <= 0) {
+			return;
+		}
+		energy -= damage;
+		if (energy <= 0) {
+			Explode(LootItem.LootSource.BUILDING);
+		}
+	}
+
+	/// <summary>
+	/// Called when Cthulhu steps on it: it goes off whatever energy is left, with steppable loot.
+	/// </summary>
+	public void OnExplode () {
+		if (energy <= 0) {
+			return;
+		}
+		energy = 0;
+		Explode(LootItem.LootSource.STEPPABLE);
+	}
+
+	void Explode (LootItem.LootSource source) {
+		GameObject explosion = GameComponents.effects.getEffect(Effects.Types.RANDOM_EXPLOSION);
+		if (explosion != null) {
+			explosion.transform.parent = transform.parent;
+			explosion.transform.position = transform.position;
+			explosion.SetActive(true);
+		}
+		LevelData.level.lootManager.GetLoot(transform.position, source);
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// An enemy airship that drops enemy loot when brought down.
+/// </summary>
+public class Zeppelin : MonoBehaviour {
+
+	/// <summary>
+	/// Starting energy, multiplied by the level's enemyEnergyMultiplier in Start.
+	/// </summary>
+	public float energy = 20;
+
+	void Start () {
+		energy *= LevelData.level.enemyEnergyMultiplier;
+	}
+
+	/// <summary>
+	/// At zero energy it explodes, drops its loot and is destroyed; later hits are ignored.
+	/// </summary>
+	public void ReceiveDamage (float damage) {
+		if (energy <= 0) {
+			return;
+		}
+		energy -= damage;
+		if (energy <= 0) {
+			GameObject explosion = GameComponents.effects.getEffect(Effects.Types.RANDOM_EXPLOSION);
+			if (explosion != null) {
+				explosion.transform.parent = transform.parent;
+				explosion.transform.position = transform.position;
+				explosion.SetActive(true);
+			}
+			LevelData.level.lootManager.GetLoot(transform.position, LootItem.LootSource.ENEMY);
+			Destroy(gameObject);
+		}
+	}
+}
