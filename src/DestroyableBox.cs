@@ -14,29 +14,29 @@ public class DestroyableBox : MonoBehaviour {
 		}
 		energy -= damage;
 		if (energy <= 0) {
-			Explode(LootItem.LootSource.BUILDING);
+			Explode();
 		}
 	}
 
 	/// <summary>
-	/// Called when Cthulhu steps on it: it goes off whatever energy is left, with steppable loot.
+	/// Called when Cthulhu steps on it: it goes off whatever energy is left, as a building.
 	/// </summary>
 	public void OnExplode () {
 		if (energy <= 0) {
 			return;
 		}
 		energy = 0;
-		Explode(LootItem.LootSource.STEPPABLE);
+		Explode();
 	}
 
-	void Explode (LootItem.LootSource source) {
+	void Explode () {
 		GameObject explosion = GameComponents.effects.getEffect(Effects.Types.RANDOM_EXPLOSION);
 		if (explosion != null) {
 			explosion.transform.parent = transform.parent;
 			explosion.transform.position = transform.position;
 			explosion.SetActive(true);
 		}
-		LevelData.level.lootManager.GetLoot(transform.position, source);
+		LevelData.level.lootManager.GetLoot(transform.position, LootItem.LootSource.BUILDING);
 		Destroy(gameObject);
 	}
 }
