@@ -70,7 +70,7 @@ public class InventoryGO : MonoBehaviour
         }
         base.transform.Find("horror_in_clay/amount").GetComponent<UILabel>().text = GameData.instance.horrorInClay.ToString();
         base.transform.Find("silver_key/amount").GetComponent<UILabel>().text = GameData.instance.silverKey.ToString();
-        base.transform.Find("migo_keystone/amount").GetComponent<UILabel>().text = GameData.instance.myGo.ToString();
+        base.transform.Find("migo_keystone/amount").GetComponent<UILabel>().text = System.Array.FindAll(GameData.instance.keystones, found => found).Length.ToString();
     }
 
     private void UnlockSlot()
