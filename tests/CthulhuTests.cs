@@ -1,0 +1,171 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 10 (horror mode and level up) and the rules of Cthulhu and HoldOn.</summary>
+public class CthulhuTests : LevelScene
+{
+	[Fact]
+	public void TheGiantFormHoldsUpTo200LifeAndFallsBackToNormalAt100()
+	{
+		BuildLevel();
+		Play();
+		cthulhu.life = 150;
+		Assert.Equal(100, cthulhu.life);
+		EngineHost.Send(cthulhuGo, "OnTentacle");
+		Assert.False(cthulhu.tentaclePunch);
+
+		cthulhu.ToggleMode();
+		Assert.Equal(Cthulhu.MODE_TRANSFORMATION, cthulhu.mode);
+		Assert.True(cthulhu.transformation.gameObject.activeSelf);
+		Assert.False(cthulhu.normal.gameObject.activeSelf);
+		Assert.Equal(200, cthulhu.life);
+		Assert.Equal(1000, body.mass);
+		Assert.True(gui.spit.activeSelf);
+		EngineHost.Send(cthulhuGo, "OnEndTransformationAnimation");
+		Assert.Equal(Cthulhu.MODE_HORROR, cthulhu.mode);
+		Assert.True(cthulhu.horror.gameObject.activeSelf);
+		Assert.False(cthulhu.transformation.gameObject.activeSelf);
+		cthulhu.life = 250;
+		Assert.Equal(200, cthulhu.life);
+		Assert.Equal(1f, In<UISprite>(guiGo, "top_left/horror_bar").fillAmount);
+		EngineHost.Send(cthulhuGo, "OnTentacle");
+		Assert.True(cthulhu.tentaclePunch);
+
+		cthulhu.TakeDamage(120);
+		Assert.Equal(Cthulhu.MODE_NORMAL, cthulhu.mode);
+		Assert.Equal(100, cthulhu.life);
+		Assert.True(cthulhu.normal.gameObject.activeSelf);
+		Assert.False(cthulhu.horror.gameObject.activeSelf);
+		Assert.Equal(500, body.mass);
+		Assert.False(gui.spit.activeSelf);
+	}
+
+	[Fact]
+	public void EnoughExperienceRaisesTheLevelGrowsTheGiantAndRainsStars()
+	{
+		BuildLevel();
+		Play();
+		cthulhu.experience = 60;
+		Assert.Equal(60f, GameData.instance.expirience);
+		Assert.Equal(0.6f, In<UISprite>(guiGo, "top_left/exp_bar").fillAmount, 4);
+		cthulhu.experience = 130;
+		Assert.Equal(2, GameData.instance.cthulhu_level);
+		Assert.Equal(1, GameData.instance.skill_stones);
+		Assert.Equal(0f, GameData.instance.expirience);
+		Assert.Equal("LEVEL 2", In<UILabel>(guiGo, "top_left/level").text);
+		Assert.Equal(Cthulhu.MODE_TRANSFORMATION, cthulhu.mode);
+		cthulhu.experience = 50;
+		Assert.Equal(0f, GameData.instance.expirience);
+
+		Transform msn = cthulhuGo.transform.Find("LevelUpMSN");
+		EngineHost.Run(2.1f);
+		Assert.True(msn.Find("levelUpMSN").gameObject.activeSelf);
+		EngineHost.Run(2f);
+		Assert.Equal(11, msn.Cast<Transform>().Count(t => t.name == "BigStar(Clone)"));
+		Assert.False(msn.Find("levelUpMSN").gameObject.activeSelf);
+		EngineHost.Run(1f);
+		cthulhu.experience = 50;
+		Assert.Equal(50f, GameData.instance.expirience);
+	}
+
+	[Fact]
+	public void ExperienceRulesAtStartInTheGiantFormAndAtTheTopLevel()
+	{
+		GameData.instance.expirience = 100;
+		BuildLevel();
+		Play();
+		Assert.Equal(95f, cthulhu.experience);
+		Assert.Equal(1, GameData.instance.cthulhu_level);
+
+		cthulhu.ToggleMode();
+		cthulhu.OnEndTransformationAnimation();
+		cthulhu.experience = 101;
+		Assert.Equal(2, GameData.instance.cthulhu_level);
+		Assert.True(cthulhuGo.transform.Find("LevelUpMSN/levelUpMSN").gameObject.activeSelf);
+		Assert.Equal(Cthulhu.MODE_HORROR, cthulhu.mode);
+
+		Relaunch();
+		GameData.instance.cthulhu_level = 25;
+		BuildLevel();
+		Play();
+		cthulhu.experience = 500;
+		Assert.Equal(25, GameData.instance.cthulhu_level);
+		Assert.Equal(0f, GameData.instance.expirience);
+		Assert.Equal("LEVEL MAX", In<UILabel>(guiGo, "top_left/level").text);
+		Assert.Equal(1f, In<UISprite>(guiGo, "top_left/exp_bar").fillAmount);
+	}
+
+	[Fact]
+	public void PunchesHitWhatIsInReachAndCriticalsMultiplyByAThousand()
+	{
+		BuildLevel();
+		Play();
+		GameObject box = Make("Box", null, typeof(BoxCollider), typeof(DestroyableBox));
+		box.tag = "Enemy";
+		DestroyableBox target = box.GetComponent<DestroyableBox>();
+		target.energy = 100000;
+		Hit(box);
+		cthulhu.OnHitPunch();
+		Assert.Equal(99999f, target.energy);
+		cthulhu.criticalChance = 100;
+		cthulhu.OnHitPunch();
+		Assert.Equal(98999f, target.energy);
+		EngineHost.Send(cthulhuGo, "OnTriggerExitFather", box.GetComponent<Collider>());
+		cthulhu.OnHitPunch();
+		Assert.Equal(98999f, target.energy);
+	}
+
+	[Fact]
+	public void JumpsAreTwoAtMostTheSecondStrongerAndEachJumpStatAdds1000()
+	{
+		GameData.instance.stat_jump = 2;
+		BuildLevel();
+		Play();
+		float[] expected = { 40 * 250 + 2000, 40 * 1.2f * 250 + 2000 };
+		foreach (float force in expected) {
+			EngineHost.Send(cthulhuGo, "OnJump");
+			cthulhu.OnJumpStartAnimation();
+			Frames(1);
+			Assert.Equal(force, body.addedForces.Last().y, 2);
+		}
+		EngineHost.Send(cthulhuGo, "OnJump");
+		Assert.Equal(2, cthulhu.jumpCount);
+		Assert.False(cthulhu.animJump);
+	}
+
+	[Fact]
+	public void HiddenEnemyTypesAreSeparateBits()
+	{
+		BuildLevel();
+		cthulhu.AddInvisibleEnemy(Cthulhu.EnemyTypes.Migo | Cthulhu.EnemyTypes.Tank);
+		cthulhu.RemoveInvisibleEnemy(Cthulhu.EnemyTypes.Migo);
+		Assert.True(cthulhu.GetInvisibleStatus(Cthulhu.EnemyTypes.Tank));
+		Assert.False(cthulhu.GetInvisibleStatus(Cthulhu.EnemyTypes.Migo));
+		Assert.False(cthulhu.GetInvisibleStatus(Cthulhu.EnemyTypes.Tank | Cthulhu.EnemyTypes.Helicopter));
+	}
+
+	[Fact]
+	public void HoldOnCountsOnlyUnpausedTimeFiresOnceAndCanBeCancelled()
+	{
+		LevelData.game_pause = false;
+		int fired = 0;
+		object passed = null;
+		new HoldOn(1f, () => fired++);
+		new HoldOn(1f, p => passed = p, "arg");
+		new HoldOn(0.5f, () => fired += 100).Cancel();
+		EngineHost.Run(0.5f);
+		LevelData.game_pause = true;
+		EngineHost.Run(2f);
+		Assert.Equal(0, fired);
+		LevelData.game_pause = false;
+		EngineHost.Run(0.4f);
+		Assert.Equal(0, fired);
+		EngineHost.Run(0.2f);
+		Assert.Equal(1, fired);
+		Assert.Equal("arg", passed);
+		EngineHost.Run(2f);
+		Assert.Equal(1, fired);
+		Assert.Null(GameObject.Find("HoldOn"));
+	}
+}
