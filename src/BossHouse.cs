@@ -30,14 +30,7 @@ public class BossHouse : MonoBehaviour {
 		energyBar.SetDamage(energy > 0 ? energy : 0);
 		if (energy <= 0) {
 			energyBar.HideEnergyBar();
-			GameObject explosion = GameComponents.effects.getEffect(Effects.Types.RANDOM_EXPLOSION);
-			if (explosion != null) {
-				explosion.transform.parent = transform.parent;
-				explosion.transform.position = transform.position;
-				explosion.SetActive(true);
-			}
-			LevelData.level.lootManager.GetLoot(transform.position, LootItem.LootSource.BOSS);
-			Destroy(gameObject);
+			Effects.Wreck(gameObject, transform.position, LootItem.LootSource.BOSS);
 		}
 	}
 }

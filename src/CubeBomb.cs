@@ -17,14 +17,7 @@ public class CubeBomb : MonoBehaviour {
 		}
 		energy -= damage;
 		if (energy <= 0) {
-			GameObject explosion = GameComponents.effects.getEffect(Effects.Types.RANDOM_EXPLOSION);
-			if (explosion != null) {
-				explosion.transform.parent = transform.parent;
-				explosion.transform.position = transform.position;
-				explosion.SetActive(true);
-			}
-			LevelData.level.lootManager.GetLoot(transform.position, LootItem.LootSource.BUILDING);
-			Destroy(gameObject);
+			Effects.Wreck(gameObject, transform.position, LootItem.LootSource.BUILDING);
 		}
 	}
 }

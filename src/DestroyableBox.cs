@@ -14,7 +14,7 @@ public class DestroyableBox : MonoBehaviour {
 		}
 		energy -= damage;
 		if (energy <= 0) {
-			Explode();
+			Effects.Wreck(gameObject, transform.position, LootItem.LootSource.BUILDING);
 		}
 	}
 
@@ -26,17 +26,6 @@ public class DestroyableBox : MonoBehaviour {
 			return;
 		}
 		energy = 0;
-		Explode();
-	}
-
-	void Explode () {
-		GameObject explosion = GameComponents.effects.getEffect(Effects.Types.RANDOM_EXPLOSION);
-		if (explosion != null) {
-			explosion.transform.parent = transform.parent;
-			explosion.transform.position = transform.position;
-			explosion.SetActive(true);
-		}
-		LevelData.level.lootManager.GetLoot(transform.position, LootItem.LootSource.BUILDING);
-		Destroy(gameObject);
+		Effects.Wreck(gameObject, transform.position, LootItem.LootSource.BUILDING);
 	}
 }

@@ -217,6 +217,21 @@ public class Effects : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// How a damageable thing goes at zero energy: an explosion at the given place, its loot from
+	/// the level's loot manager, and the thing is destroyed.
+	/// </summary>
+	public static void Wreck(GameObject thing, Vector3 explosionPosition, LootItem.LootSource source) {
+		GameObject explosion = GameComponents.effects.getEffect(Types.RANDOM_EXPLOSION);
+		if (explosion != null) {
+			explosion.transform.parent = thing.transform.parent;
+			explosion.transform.position = explosionPosition;
+			explosion.SetActive(true);
+		}
+		LevelData.level.lootManager.GetLoot(thing.transform.position, source);
+		Destroy(thing);
+	}
+
 	void EndDoomDie() {
 		if (LevelData.CthuluInstance != null) {
 			LevelData.CthuluInstance.criticalChance = savedCriticalChance;
