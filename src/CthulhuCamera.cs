@@ -22,9 +22,7 @@ public class CthulhuCamera : MonoBehaviour {
 			target = LevelData.Cthulu;
 		}
 		if (target != null) {
-			Vector3 p = transform.position;
-			Vector3 t = target.position;
-			offset = new Vector3(p.x - t.x, p.y - t.y, p.z - t.z);
+			offset = transform.position - target.position;
 			following = true;
 		}
 	}
@@ -40,15 +38,6 @@ public class CthulhuCamera : MonoBehaviour {
 			}
 		}
 
-		Vector3 goal = target.position + offset;
-		Vector3 pos = transform.position;
-		float k = smooth * Time.deltaTime;
-		if (k > 1f) {
-			k = 1f;
-		}
-		pos.x += (goal.x - pos.x) * k;
-		pos.y += (goal.y - pos.y) * k;
-		pos.z += (goal.z - pos.z) * k;
-		transform.position = pos;
+		transform.position = Vector3.Lerp(transform.position, target.position + offset, smooth * Time.deltaTime);
 	}
 }

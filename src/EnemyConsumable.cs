@@ -9,13 +9,13 @@ public class EnemyConsumable : MonoBehaviour {
 	private int contacts;
 
 	void OnTriggerEnter (Collider other) {
-		if (IsCthulhu(other.transform)) {
+		if (IsCthulhu(other)) {
 			contacts++;
 		}
 	}
 
 	void OnTriggerExit (Collider other) {
-		if (IsCthulhu(other.transform) && contacts > 0) {
+		if (IsCthulhu(other) && contacts > 0) {
 			contacts--;
 		}
 	}
@@ -30,13 +30,7 @@ public class EnemyConsumable : MonoBehaviour {
 	/// <summary>
 	/// True for Cthulhu and for any of his parts (his colliders sit on his children).
 	/// </summary>
-	bool IsCthulhu(Transform t) {
-		while (t != null) {
-			if (t == LevelData.Cthulu) {
-				return true;
-			}
-			t = t.parent;
-		}
-		return false;
+	bool IsCthulhu(Collider other) {
+		return other.transform.IsChildOf(LevelData.Cthulu);
 	}
 }

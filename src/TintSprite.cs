@@ -24,17 +24,9 @@ public class TintSprite : MonoBehaviour {
 	public void initialize() {
 		sprites.Clear();
 		originals.Clear();
-		Gather(transform);
-	}
-
-	void Gather(Transform t) {
-		SpriteRenderer sr = t.GetComponent<SpriteRenderer>();
-		if (sr != null) {
-			sprites.Add(sr);
+		sprites.AddRange(GetComponentsInChildren<SpriteRenderer>(true));
+		foreach (SpriteRenderer sr in sprites) {
 			originals.Add(sr.color);
-		}
-		foreach (Transform child in t) {
-			Gather(child);
 		}
 	}
 

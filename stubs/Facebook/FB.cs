@@ -22,12 +22,11 @@ public class FBResult
 
 public sealed class FB
 {
-	static bool mLoggedIn;
 	static string mUserId;
 	static string mFirstName;
 	static int mPostCount;
 
-	public static bool IsLoggedIn { get { return mLoggedIn; } }
+	public static bool IsLoggedIn { get { return mUserId != null; } }
 
 	public static string UserId { get { return mUserId; } }
 
@@ -50,14 +49,12 @@ public sealed class FB
 
 		if (string.IsNullOrEmpty(id) || string.IsNullOrEmpty(name))
 		{
-			mLoggedIn = false;
 			mUserId = null;
 			mFirstName = null;
 			result = new FBResult(null, "login refused: no local user configured");
 		}
 		else
 		{
-			mLoggedIn = true;
 			mUserId = id;
 			mFirstName = name;
 			result = new FBResult(JsonSerializer.Serialize(new Dictionary<string, string> { { "access_token", "local" }, { "user_id", id } }));
@@ -82,7 +79,7 @@ public sealed class FB
 				if (part.StartsWith("fields=")) fields = part.Substring(7);
 		}
 
-		if (!mLoggedIn)
+		if (!IsLoggedIn)
 		{
 			result = new FBResult(null, "API refused: not logged in");
 		}
@@ -113,7 +110,7 @@ public sealed class FB
 	{
 		FBResult result;
 
-		if (!mLoggedIn)
+		if (!IsLoggedIn)
 		{
 			result = new FBResult(null, "feed refused: not logged in");
 		}

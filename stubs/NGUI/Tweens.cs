@@ -97,10 +97,7 @@ public class TweenPosition : UITweener
 
 	protected override void OnUpdate (float factor)
 	{
-		transform.localPosition = new Vector3(
-			from.x + (to.x - from.x) * factor,
-			from.y + (to.y - from.y) * factor,
-			from.z + (to.z - from.z) * factor);
+		transform.localPosition = Vector3.Lerp(from, to, factor);
 	}
 
 	/// <summary>

@@ -61,10 +61,8 @@ public class UISprite : UIWidget
 	public float fillAmount
 	{
 		get { return mFillAmount; }
-		set { mFillAmount = Clamp01(value); }
+		set { mFillAmount = Mathf.Clamp01(value); }
 	}
-
-	static float Clamp01 (float v) { return (v < 0f) ? 0f : (v > 1f) ? 1f : v; }
 }
 
 public class UIPanel : MonoBehaviour
@@ -77,7 +75,7 @@ public class UIPanel : MonoBehaviour
 	public float alpha
 	{
 		get { return mAlpha; }
-		set { mAlpha = (value < 0f) ? 0f : (value > 1f) ? 1f : value; }
+		set { mAlpha = Mathf.Clamp01(value); }
 	}
 }
 
@@ -100,7 +98,7 @@ public class UIScrollBar : MonoBehaviour
 		get { return mScroll; }
 		set
 		{
-			float val = (value < 0f) ? 0f : (value > 1f) ? 1f : value;
+			float val = Mathf.Clamp01(value);
 
 			if (mScroll != val)
 			{

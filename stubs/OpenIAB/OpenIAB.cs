@@ -171,14 +171,5 @@ namespace OnePF
 		{
 			mOwned[sku] = new Purchase(sku);
 		}
-
-		/// <summary>
-		/// Test hook: forget every owned product and SKU mapping.
-		/// </summary>
-		public static void TestReset ()
-		{
-			mOwned.Clear();
-			mSkuMap.Clear();
-		}
 	}
 }

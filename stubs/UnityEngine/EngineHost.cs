@@ -377,9 +377,7 @@ namespace UnityEngine
 					if (mb == null)
 						continue;
 					scripts.Remove(mb);
-					mb.live = false;
-					mb.StopAllCoroutines();
-					invokes.RemoveAll(i => i.target == mb);
+					Detach(mb);
 				}
 			}
 		}
@@ -450,9 +448,13 @@ namespace UnityEngine
 		static void Forget (Component c)
 		{
 			c.destroyed = true;
-			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb == null)
-				return;
+			if (c is MonoBehaviour)
+				Detach((MonoBehaviour)c);
+		}
+
+		/// The script gets no more calls: not live, no coroutines, no timers.
+		static void Detach (MonoBehaviour mb)
+		{
 			mb.live = false;
 			mb.StopAllCoroutines();
 			invokes.RemoveAll(i => i.target == mb);
