@@ -100,6 +100,14 @@ public abstract class GameTest : IDisposable
 		return go;
 	}
 
+	/// <summary>An inactive object, as a scene holds it before something shows it.</summary>
+	protected static GameObject Hidden(string name, GameObject parent, params Type[] components)
+	{
+		GameObject go = Make(name, parent, components);
+		go.SetActive(false);
+		return go;
+	}
+
 	/// <summary>A child object carrying one component of type T.</summary>
 	protected static T Add<T>(string name, GameObject parent = null) where T : Component
 	{
@@ -109,21 +117,24 @@ public abstract class GameTest : IDisposable
 	/// <summary>Sets a private or public field of a script, as the scene file would.</summary>
 	protected static void Set(object target, string field, object value)
 	{
-		Type type = target.GetType();
-		while (type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null) {
-			type = type.BaseType;
-		}
-		type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+		Field(target, field).SetValue(target, value);
 	}
 
 	/// <summary>Reads a private or public field of a script.</summary>
 	protected static T Get<T>(object target, string field)
 	{
-		Type type = target.GetType();
-		while (type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null) {
-			type = type.BaseType;
+		return (T)Field(target, field).GetValue(target);
+	}
+
+	/// <summary>The named instance field, declared on the script's class or a base class.</summary>
+	private static FieldInfo Field(object target, string name)
+	{
+		for (Type type = target.GetType(); ; type = type.BaseType) {
+			FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (field != null) {
+				return field;
+			}
 		}
-		return (T)type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
 	}
 
 	/// <summary>The engine loop: the given number of frames of 0.02 s.</summary>

@@ -39,11 +39,11 @@ public abstract class LevelScene : GameTest
 		}
 		ga = Make("GAv3", null, typeof(GoogleAnalyticsV3)).GetComponent<GoogleAnalyticsV3>();
 		GameData.ga = ga;
-		GameObject cam = Root("Main Camera");
+		GameObject cam = Hidden("Main Camera", null);
 		cam.tag = "MainCamera";
 		Child(cam, "", typeof(Camera), typeof(AudioSource), typeof(AudioListener), typeof(CameraVolume), typeof(CthulhuCamera));
 
-		levelGo = Root("LEVEL");
+		levelGo = Hidden("LEVEL", null);
 		Child(levelGo, "GearEffect", typeof(GearEffect));
 		GameObject exitGo = Child(levelGo, "Exit", typeof(BoxCollider), typeof(Renderer));
 		exitGo.transform.position = new Vector3(60, 0, 0);
@@ -79,7 +79,7 @@ public abstract class LevelScene : GameTest
 		endStep.id = 99;
 		endStep.texts = new[] { "Not enough CHAOS, sir." };
 
-		GameObject guiCam = Root("GUICamera");
+		GameObject guiCam = Hidden("GUICamera", null);
 		guiCam.AddComponent<Camera>();
 		guiGo = Child(guiCam, "Anchor/GameGUI");
 		foreach (string path in new[] { "energy", "stars", "level", "horrorInClay/Label", "silver_key/Label", "migo_keystone/Label" }) {
@@ -138,25 +138,25 @@ public abstract class LevelScene : GameTest
 		tutorial.textoBack = Child(tut, "textoBack", typeof(Animator));
 		tutorial.amigo = Child(tut, "amigo", typeof(Animator), typeof(AmigoTutorial));
 
-		GameObject fx = Root("Effects");
+		GameObject fx = Hidden("Effects", null);
 		foreach (string name in Enum.GetNames(typeof(Effects.Types))) {
 			Child(fx, name).SetActive(false);
 		}
 		effects = fx.AddComponent<Effects>();
-		GameObject hitStars = Root("HitStars");
+		GameObject hitStars = Hidden("HitStars", null);
 		Pool(hitStars, Template("HitStar", null));
-		GameObject rain = Root("StarsRain");
+		GameObject rain = Hidden("StarsRain", null);
 		Pool(rain, Template("RainStar", "Star", typeof(Rigidbody), typeof(SphereCollider)));
 		rain.AddComponent<StarsRain>();
-		GameObject trophies = Root("Trophies");
+		GameObject trophies = Hidden("Trophies", null);
 		Child(trophies, "doomDie", typeof(Rigidbody)).SetActive(false);
 		Child(trophies, "horrorInClay", typeof(Rigidbody)).SetActive(false);
 		trophies.AddComponent<Trophies>();
-		GameObject stick = Root("Joystick");
+		GameObject stick = Hidden("Joystick", null);
 		joystick = stick.AddComponent<UMJDemo_Joystick>();
 		joystick.JSK_DefaultPosition = joystick.JSK_CurrentPosition = new Vector2(100, 100);
 
-		cthulhuGo = Root("Cthulhu");
+		cthulhuGo = Hidden("Cthulhu", null);
 		cthulhuGo.layer = LayerMask.NameToLayer("cthulhu");
 		cthulhuGo.transform.position = new Vector3(0, 2, 0);
 		body = Child(cthulhuGo, "", typeof(Rigidbody), typeof(AudioSource), typeof(Magnet), typeof(CapsuleCollider)).GetComponent<Rigidbody>();
@@ -252,13 +252,6 @@ public abstract class LevelScene : GameTest
 			form.SetActive(false);
 		}
 		return form.transform;
-	}
-
-	static GameObject Root(string name)
-	{
-		GameObject go = Make(name);
-		go.SetActive(false);
-		return go;
 	}
 
 	/// <summary>The object at path under parent (made where missing; "" is parent itself), with the components added.</summary>

@@ -24,13 +24,6 @@ public abstract class MenuScene : GameTest
 		Frames(1);
 	}
 
-	protected static GameObject Hidden(string name, GameObject parent, params Type[] components)
-	{
-		GameObject go = Make(name, parent, components);
-		go.SetActive(false);
-		return go;
-	}
-
 	protected static Tutorial MakeTutorial(GameObject parent)
 	{
 		GameObject go = Make("tutorial", parent);

@@ -7,13 +7,6 @@ using Xunit;
 /// <summary>Jobs 3 (intro), 4 (title screen) and 7 (in-app purchases).</summary>
 public class MenuTests : GameTest
 {
-	private static GameObject Hidden(string name, GameObject parent, params System.Type[] components)
-	{
-		GameObject go = Make(name, parent, components);
-		go.SetActive(false);
-		return go;
-	}
-
 	private static AndroidBuy Store(bool started = true)
 	{
 		GameData.ga = Make("GAv3", null, typeof(GoogleAnalyticsV3)).GetComponent<GoogleAnalyticsV3>();

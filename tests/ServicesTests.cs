@@ -27,8 +27,7 @@ public class ServicesTests : GameTest
 
 	private static GameObject Inactive(string name, Type component, out Component made)
 	{
-		GameObject go = Make(name);
-		go.SetActive(false);
+		GameObject go = Hidden(name, null);
 		made = go.AddComponent(component);
 		return go;
 	}
