@@ -117,21 +117,41 @@ public class CthulhuTests : LevelScene
 	}
 
 	[Fact]
-	public void JumpsAreTwoAtMostTheSecondStrongerAndEachJumpStatAdds1000()
+	public void JumpsAreTwoAtMostTheSecondStrongerAndEachJumpStatAdds1000UntilHeLandsOnAFloor()
 	{
 		GameData.instance.stat_jump = 2;
-		BuildLevel();
+		GameObject floor = Make("floor", null, typeof(BoxCollider));
+		floor.transform.position = new Vector3(0, 1, 0);
+		floor.transform.localScale = new Vector3(20, 1, 1);
+		// A 4 high capsule gives the small form's ground rays a length of 1.
+		BuildLevel(configure: () => cthulhu.normal.GetComponent<CapsuleCollider>().height = 4);
 		Play();
 		float[] expected = { 40 * 250 + 2000, 40 * 1.2f * 250 + 2000 };
 		foreach (float force in expected) {
 			EngineHost.Send(cthulhuGo, "OnJump");
 			cthulhu.OnJumpStartAnimation();
+			cthulhuGo.transform.position += Vector3.up * 3;
 			Frames(1);
 			Assert.Equal(force, body.addedForces.Last().y, 2);
 		}
 		EngineHost.Send(cthulhuGo, "OnJump");
 		Assert.Equal(2, cthulhu.jumpCount);
 		Assert.False(cthulhu.animJump);
+
+		body.velocity = new Vector3(0, -5, 0);
+		Frames(1);
+		Assert.Equal(0.5f, body.drag);
+		Assert.Equal(2, cthulhu.jumpCount);
+		cthulhuGo.transform.position = new Vector3(0, 2, 0);
+		Frames(1);
+		Assert.Equal(0, cthulhu.jumpCount);
+		Assert.Equal(10f, body.drag);
+		Assert.NotNull(GameObject.Find("Audio: sfx_littleland"));
+		EngineHost.Send(cthulhuGo, "OnJump");
+		cthulhu.OnJumpStartAnimation();
+		Frames(1);
+		Assert.Equal(1, cthulhu.jumpCount);
+		Assert.Equal(expected[0], body.addedForces.Last().y, 2);
 	}
 
 	[Fact]

@@ -158,7 +158,6 @@ public abstract class LevelScene : GameTest
 
 		cthulhuGo = Hidden("Cthulhu", null);
 		cthulhuGo.layer = LayerMask.NameToLayer("cthulhu");
-		cthulhuGo.transform.position = new Vector3(0, 2, 0);
 		body = Child(cthulhuGo, "", typeof(Rigidbody), typeof(AudioSource), typeof(Magnet), typeof(CapsuleCollider)).GetComponent<Rigidbody>();
 		Child(cthulhuGo, "bubbles", typeof(BoxCollider), typeof(ParticleSystem), typeof(Bubbles));
 		Child(cthulhuGo, "teleport/Normal");
@@ -202,6 +201,7 @@ public abstract class LevelScene : GameTest
 		level.minDestructionPercentage = 50;
 		level.tutorial = tutorial;
 
+		cthulhuGo.transform.position = new Vector3(0, 2, 0);
 		Make("Spawn", Make("SpawnPoints")).transform.position = new Vector3(0, 2, 0);
 		Make("Enemies");
 		GameObject cont = Template("Continue", null, typeof(ContinueScr));

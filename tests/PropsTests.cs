@@ -271,5 +271,20 @@ public class SmallPropsTests : GameTest
 		Assert.Single(fireworks.transform.Cast<Transform>(), t => t.gameObject.activeSelf);
 		EngineHost.Run(2.2f);
 		Assert.All(fireworks.transform.Cast<Transform>(), t => Assert.True(t.gameObject.activeSelf));
+
+		GameObject ground = Make("ground", null, typeof(BoxCollider));
+		ground.transform.position = new Vector3(20, 0, 0);
+		GameObject tank = Make("tank", null, typeof(BoxCollider));
+		tank.transform.position = new Vector3(20, 2.5f, 0);
+		Transform shadow = Make("shadow", tank, typeof(Shadow)).transform;
+		Assert.Equal(-1.99f, shadow.localPosition.y, 4);
+		Assert.Equal(Vector3.one, shadow.localScale);
+		tank.transform.position = new Vector3(20, 4.5f, 0);
+		Frames(1);
+		Assert.Equal(-3.99f, shadow.localPosition.y, 4);
+		Assert.Equal(0.5f, shadow.localScale.x, 4);
+		ground.SetActive(false);
+		Frames(1);
+		Assert.Equal(Vector3.zero, shadow.localScale);
 	}
 }

@@ -54,44 +54,77 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Physics is not simulated. Queries see the colliders of active scene objects; raycasts hit
-	/// nothing (there is no geometry to hit).
+	/// Physics is not simulated. Queries see the enabled colliders of active scene objects; a ray
+	/// hits a collider's bounds box, and not a collider that it starts inside.
 	/// </summary>
 	public static class Physics
 	{
+		/// Every layer but "Ignore Raycast".
+		const int DefaultRaycastLayers = ~(1 << 2);
+
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
 		public static bool Raycast (Vector3 origin, Vector3 direction)
 		{
-			return false;
+			RaycastHit hitInfo;
+			return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
 		}
 
 		public static bool Raycast (Vector3 origin, Vector3 direction, float distance)
 		{
-			return false;
+			RaycastHit hitInfo;
+			return Raycast(origin, direction, out hitInfo, distance, DefaultRaycastLayers);
 		}
 
 		public static bool Raycast (Vector3 origin, Vector3 direction, float distance, int layerMask)
 		{
-			return false;
+			RaycastHit hitInfo;
+			return Raycast(origin, direction, out hitInfo, distance, layerMask);
 		}
 
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
 		{
-			hitInfo = new RaycastHit();
-			return false;
+			return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
 		}
 
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)
 		{
-			hitInfo = new RaycastHit();
-			return false;
+			return Raycast(origin, direction, out hitInfo, distance, DefaultRaycastLayers);
 		}
 
+		/// The nearest bounds box that the ray enters within the distance, on the mask's layers.
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
-			return false;
+			Vector3 dir = direction.normalized;
+			float[] o = { origin.x, origin.y, origin.z }, d = { dir.x, dir.y, dir.z };
+			bool found = false;
+			foreach (Collider col in Colliders(layerMask)) {
+				Bounds b = col.bounds;
+				float[] lo = { b.min.x, b.min.y, b.min.z }, hi = { b.max.x, b.max.y, b.max.z };
+				float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
+				int axis = -1;
+				for (int i = 0; i < 3; i++) {
+					if (d[i] == 0f) {
+						if (o[i] < lo[i] || o[i] > hi[i])
+							exit = float.NegativeInfinity;
+						continue;
+					}
+					float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+					if (Math.Min(t1, t2) > enter) {
+						enter = Math.Min(t1, t2);
+						axis = i;
+					}
+					exit = Math.Min(exit, Math.Max(t1, t2));
+				}
+				if (axis < 0 || enter < 0f || enter > exit || enter > distance || (found && enter >= hitInfo.distance))
+					continue;
+				float[] n = new float[3];
+				n[axis] = d[axis] > 0f ? -1f : 1f;
+				hitInfo = new RaycastHit { point = origin + dir * enter, normal = new Vector3(n[0], n[1], n[2]), distance = enter, collider = col };
+				found = true;
+			}
+			return found;
 		}
 
 		/// Enabled colliders on active scene objects whose position lies within the radius.
@@ -103,18 +136,24 @@ namespace UnityEngine
 		public static Collider[] OverlapSphere (Vector3 position, float radius, int layerMask)
 		{
 			List<Collider> found = new List<Collider>();
-			foreach (GameObject go in EngineHost.sceneObjects) {
-				if (go.destroyed || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0)
-					continue;
-				if (Vector3.Distance(go.transform.position, position) > radius)
-					continue;
-				foreach (Component c in go.components) {
-					Collider col = c as Collider;
-					if (col != null && !col.destroyed && col.enabled)
-						found.Add(col);
-				}
+			foreach (Collider col in Colliders(layerMask)) {
+				if (Vector3.Distance(col.transform.position, position) <= radius)
+					found.Add(col);
 			}
 			return found.ToArray();
+		}
+
+		static IEnumerable<Collider> Colliders (int layerMask)
+		{
+			foreach (GameObject go in EngineHost.sceneObjects.ToArray()) {
+				if (go.destroyed || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0)
+					continue;
+				foreach (Component c in go.components.ToArray()) {
+					Collider col = c as Collider;
+					if (col != null && !col.destroyed && col.enabled)
+						yield return col;
+				}
+			}
 		}
 	}
 
