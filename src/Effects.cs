@@ -218,13 +218,13 @@ public class Effects : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// How a damageable thing goes at zero energy: an explosion at the given place, its loot from
-	/// the level's loot manager, and the thing is destroyed.
+	/// How a damageable thing goes at zero energy: an explosion at the given place (kept here with
+	/// the other copies), its loot from the level's loot manager, and the thing is destroyed.
 	/// </summary>
 	public static void Wreck(GameObject thing, Vector3 explosionPosition, LootItem.LootSource source) {
 		GameObject explosion = GameComponents.effects.getEffect(Types.RANDOM_EXPLOSION);
 		if (explosion != null) {
-			explosion.transform.parent = thing.transform.parent;
+			explosion.transform.parent = GameComponents.effects.transform;
 			explosion.transform.position = explosionPosition;
 			explosion.SetActive(true);
 		}

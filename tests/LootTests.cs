@@ -48,7 +48,7 @@ public class LootTests : LevelScene
 		Frames(1);
 		Assert.True(box == null);
 		GameObject blast = GameObject.Find("ExplotionA") ?? GameObject.Find("ExplotionB");
-		Assert.Equal(buildings.transform, blast.transform.parent);
+		Assert.Equal(effects.transform, blast.transform.parent);
 		GameObject[] sparks = lootManager.chaosStarParticle.GetAllObjects();
 		Assert.Equal(2, sparks.Length);
 		Assert.True(sparks.All(s => s.activeSelf && s.GetComponent<ParticleSystem>().isPlaying));

@@ -182,13 +182,16 @@ public class PropsTests : LevelScene
 		BossHouse house = boss.AddComponent<BossHouse>();
 		house.energyBar = energy;
 		GameObject tower = Make("Observatory");
-		Make("dome", tower);
+		GameObject dome = Make("dome", tower, typeof(BoxCollider), typeof(DestroyableBox));
+		dome.tag = "Enemy";
+		dome.GetComponent<DestroyableBox>().energy = 1;
 		Make("mast", tower);
 		Observatory watch = tower.AddComponent<Observatory>();
 		watch.boss3 = boss;
 		watch.energyBar = energy;
 		Frames(1);
-		Object.Destroy(tower.transform.GetChild(0).gameObject);
+		Hit(dome);
+		cthulhu.OnHitPunch();
 		EngineHost.Run(1f);
 		Assert.True(boss.activeSelf);
 		Assert.Equal("Except perhaps\u2026", tutorial.texto.text);
@@ -200,6 +203,7 @@ public class PropsTests : LevelScene
 		}
 		EngineHost.Run(2.2f);
 		Assert.Equal(1f, bar.GetComponent<UIPanel>().alpha);
+		Assert.Equal("musicloop_bosses", Camera.main.audio.clip.name);
 
 		house.ReceiveDamage(40);
 		Assert.Equal(0.6f, red.fillAmount, 4);
