@@ -219,7 +219,8 @@ public class Effects : MonoBehaviour {
 
 	/// <summary>
 	/// How a damageable thing goes at zero energy: an explosion at the given place (kept here with
-	/// the other copies), its loot from the level's loot manager, and the thing is destroyed.
+	/// the other copies), its loot from the level's loot manager, a point of experience for
+	/// Cthulhu, and the thing is destroyed.
 	/// </summary>
 	public static void Wreck(GameObject thing, Vector3 explosionPosition, LootItem.LootSource source) {
 		GameObject explosion = GameComponents.effects.getEffect(Types.RANDOM_EXPLOSION);
@@ -229,6 +230,9 @@ public class Effects : MonoBehaviour {
 			explosion.SetActive(true);
 		}
 		LevelData.level.lootManager.GetLoot(thing.transform.position, source);
+		if (LevelData.CthuluInstance != null) {
+			LevelData.CthuluInstance.experience += 1;
+		}
 		Destroy(thing);
 	}
 

@@ -41,21 +41,33 @@ public class CthulhuTests : LevelScene
 		Assert.False(gui.spit.activeSelf);
 	}
 
-	[Fact]
-	public void EnoughExperienceRaisesTheLevelGrowsTheGiantAndRainsStars()
+	/// <summary>Wrecks boxes through their own damage call.</summary>
+	static void WreckBoxes(int count)
 	{
-		BuildLevel();
+		for (int i = 0; i < count; i++) {
+			Make("Box", null, typeof(DestroyableBox)).GetComponent<DestroyableBox>().ReceiveDamage(10);
+		}
+	}
+
+	[Fact]
+	public void EachWreckAddsExperienceAndPassingTheLevelTotalRaisesTheLevelGrowsTheGiantAndRainsStars()
+	{
+		// Level 1's tutorial on the giant form is already seen, so it doesn't pause the game.
+		GameData.instance.GetTutorialStateByLevelAndPosition(1, 2);
+		BuildLevel(levelID: 1);
 		Play();
-		cthulhu.experience = 60;
-		Assert.Equal(60f, GameData.instance.expirience);
-		Assert.Equal(0.6f, In<UISprite>(guiGo, "top_left/exp_bar").fillAmount, 4);
-		cthulhu.experience = 130;
+		WreckBoxes(1);
+		Assert.Equal(1f, GameData.instance.expirience);
+		Assert.Equal(1f / 50, In<UISprite>(guiGo, "top_left/exp_bar").fillAmount, 4);
+		WreckBoxes(49);
+		Assert.Equal(1, GameData.instance.cthulhu_level);
+		WreckBoxes(1);
 		Assert.Equal(2, GameData.instance.cthulhu_level);
 		Assert.Equal(1, GameData.instance.skill_stones);
 		Assert.Equal(0f, GameData.instance.expirience);
 		Assert.Equal("LEVEL 2", In<UILabel>(guiGo, "top_left/level").text);
 		Assert.Equal(Cthulhu.MODE_TRANSFORMATION, cthulhu.mode);
-		cthulhu.experience = 50;
+		WreckBoxes(1);
 		Assert.Equal(0f, GameData.instance.expirience);
 
 		Transform msn = cthulhuGo.transform.Find("LevelUpMSN");
@@ -65,8 +77,8 @@ public class CthulhuTests : LevelScene
 		Assert.Equal(11, msn.Cast<Transform>().Count(t => t.name == "BigStar(Clone)"));
 		Assert.False(msn.Find("levelUpMSN").gameObject.activeSelf);
 		EngineHost.Run(1f);
-		cthulhu.experience = 50;
-		Assert.Equal(50f, GameData.instance.expirience);
+		WreckBoxes(1);
+		Assert.Equal(1f, GameData.instance.expirience);
 	}
 
 	[Fact]
