@@ -79,6 +79,7 @@ public class DrapPanel : MonoBehaviour
 	private void OnAndroidMakePurchaseOK(string msn)
 	{
 		GameData.instance.chaosStars += this.chaosBuyAmount;
+		this.market.UpdateStars();
 		this.alert.ShowTextAlert("Thanks for purchasing.");
 	}
 

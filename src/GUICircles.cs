@@ -45,7 +45,10 @@ public class GUICircles : MonoBehaviour
 		UnityEngine.Debug.Log("execEffect " + potionEffect);
 		if (potionEffect)
 		{
-			GameData.instance.UpdateInventoryData(pname, reduce);
+			if (reduce)
+			{
+				GameData.instance.UpdateInventoryData(pname, reduce);
+			}
 			this.WriteCircles();
 			LevelData.Cthulu.GetComponent<InventoryApplier>();
 		}

@@ -28,10 +28,15 @@ public class GenericProyectil : MonoBehaviour
 	private Vector3 prebPos = Vector3.zero;
 	
 	private bool destroyOnDeactivate;
+	// The shot's own damage and scale, which each enable starts from.
+	private int ownDamage;
+	private Vector3 ownScale;
 	
 	void Awake()
 	{
 		t = transform;
+		ownDamage = damage;
+		ownScale = t.localScale;
 	}
 	void Start()
 	{
@@ -52,7 +57,7 @@ public class GenericProyectil : MonoBehaviour
 			destroyOnDeactivate = true;
 		}
 		else
-			damage *= LevelData.level.enemyDamageMultiplier;
+			damage = ownDamage * LevelData.level.enemyDamageMultiplier;
 		
 		moving = true;
 		if(target != null)
@@ -68,7 +73,7 @@ public class GenericProyectil : MonoBehaviour
 				xDirection = -1; //left
 			
 			
-			Vector3 localScale = t.localScale;
+			Vector3 localScale = ownScale;
 			localScale.x *= xDirection;
 			
 			t.localScale = localScale;

@@ -63,8 +63,8 @@ public class OptionCircle : MonoBehaviour {
 		case EMPTY:
 			break;
 		default:
-			parent.ExecutePowerUp(used_type, true);
 			GameData.ga.LogEvent("Circle_Click", "PowerUp", used_type, 1);
+			parent.ExecutePowerUp(used_type, true);
 			break;
 		}
 	}

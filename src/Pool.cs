@@ -4,7 +4,8 @@ using System.Collections.Generic;
 /// <summary>
 /// Hands out copies of the template instance. Copies are kept as children of the pool and handed
 /// out again once they are inactive; when every copy is in use a new one is made. The template
-/// should be inactive, so copies start inactive.
+/// should be active, so that each copy wakes (Awake) when it is made; the copy is then put away
+/// inactive.
 /// </summary>
 public class Pool : MonoBehaviour {
 

@@ -42,6 +42,7 @@ public class CirclesTests : LevelScene
 		Click(2);
 		Assert.Equal(Cthulhu.MODE_TRANSFORMATION, cthulhu.mode);
 		Assert.Equal(200, cthulhu.life);
+		Assert.Equal("Circle_Click/PowerUp/unspeakable/1", ga.Events.Last());
 		Assert.False(Shown(2, "icon"));
 		Assert.Equal("empty", GameData.instance.inventory[1].name);
 	}

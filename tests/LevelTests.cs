@@ -166,7 +166,7 @@ public class LevelTests : LevelScene
 			("footballHelmet", () => cthulhu.unStoppable && cthulhuGo.GetComponent<TintSprite>() != null && Run(20) && !cthulhu.unStoppable),
 			("santaHat", () => cthulhu.freezeEnemy),
 			("heartHat", () => cthulhu.mode == Cthulhu.MODE_TRANSFORMATION && cthulhu.life == 200),
-			("fireHat", () => Run(20) && cthulhu.shard != null && cthulhu.shard.name == "PotionEffect" && cthulhu.shard.transform.parent == cthulhuGo.transform),
+			("fireHat", () => Run(20) && cthulhu.shard != null && cthulhu.shard.name == "PotionEffect" && cthulhu.shard.transform.parent == cthulhuGo.transform && GameData.instance.GetInventoryAmount("infernal_shard") == 0),
 			("monocle", () => cthulhu.IncreaseTentacleStrengh && cthulhuGo.transform.Find("Horror/barba").gameObject.activeSelf),
 		};
 		foreach (var entry in hats) {

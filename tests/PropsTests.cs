@@ -23,13 +23,16 @@ public class PropsTests : LevelScene
 			GenericProyectil template = In<Pool>(levelGo, "BulletPools/TankBulletPool").instance.GetComponent<GenericProyectil>();
 			template.layerMask = new LayerMask[] { LayerMask.GetMask("floor", "cthulhu") };
 			template.speed = 10;
+			template.damage = 20;
 			template.gameObject.SetActive(false);
+			level.enemyDamageMultiplier = 2;
 		});
 		Play();
 		EngineHost.Run(1.1f);
 		GameObject shot = level.TankBulletPool.GetNext(new Vector3(10, 3, 0));
 		Frames(5);
 		Assert.Equal(-1f, shot.transform.localScale.x);
+		Assert.Equal(40, shot.GetComponent<GenericProyectil>().damage);
 		Assert.Equal(9f, shot.transform.position.x, 3);
 		EngineHost.Send(shot, "OnTriggerEnter", Solid("wall", 9).collider);
 		Frames(1);
@@ -39,7 +42,10 @@ public class PropsTests : LevelScene
 		Assert.False(shot.activeSelf);
 		Assert.Equal(shot.transform.position, GameObject.Find("ExplotionB").transform.position);
 
-		shot = level.TankBulletPool.GetNext(new Vector3(0.5f, 3, 0));
+		// The same copy again, from the right: it starts from its own damage and facing.
+		Assert.Same(shot, level.TankBulletPool.GetNext(new Vector3(0.5f, 3, 0)));
+		Assert.Equal(-1f, shot.transform.localScale.x);
+		Assert.Equal(40, shot.GetComponent<GenericProyectil>().damage);
 		Frames(5);
 		Assert.False(shot.activeSelf);
 

@@ -208,6 +208,7 @@ public class ShopTests : MenuScene
 		OpenIAB.TestCompletePurchase(AndroidBuy.SKU_2K);
 		Assert.Equal("Thanks for purchasing.", alert.texto.text);
 		Assert.Equal(50000, GameData.instance.chaosStars);
+		Assert.Equal("50000", Label("stars").text);
 	}
 
 	[Fact]
