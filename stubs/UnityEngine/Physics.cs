@@ -145,10 +145,10 @@ namespace UnityEngine
 
 		static IEnumerable<Collider> Colliders (int layerMask)
 		{
-			foreach (GameObject go in EngineHost.sceneObjects.ToArray()) {
+			foreach (GameObject go in EngineHost.sceneObjects) {
 				if (go.destroyed || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0)
 					continue;
-				foreach (Component c in go.components.ToArray()) {
+				foreach (Component c in go.components) {
 					Collider col = c as Collider;
 					if (col != null && !col.destroyed && col.enabled)
 						yield return col;
