@@ -61,12 +61,6 @@ public class BaseEnemy : MonoBehaviour {
 	/// At zero energy it explodes, drops enemy loot and is destroyed; later hits are ignored.
 	/// </summary>
 	public void ReceiveDamage (float damage) {
-		if (energy <= 0) {
-			return;
-		}
-		energy -= damage;
-		if (energy <= 0) {
-			Effects.Wreck(gameObject, transform.position + centerOffset, LootItem.LootSource.ENEMY);
-		}
+		energy = Effects.TakeDamage(gameObject, energy, damage, transform.position + centerOffset, LootItem.LootSource.ENEMY);
 	}
 }

@@ -9,13 +9,7 @@ public class DestroyableBox : MonoBehaviour {
 	public float energy = 10;
 
 	public void ReceiveDamage (float damage) {
-		if (energy <= 0) {
-			return;
-		}
-		energy -= damage;
-		if (energy <= 0) {
-			Effects.Wreck(gameObject, transform.position, LootItem.LootSource.BUILDING);
-		}
+		energy = Effects.TakeDamage(gameObject, energy, damage, transform.position, LootItem.LootSource.BUILDING);
 	}
 
 	/// <summary>

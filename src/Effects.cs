@@ -218,6 +218,21 @@ public class Effects : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// A hit on a damageable thing: the energy left after the damage. The hit that brings it to zero
+	/// wrecks the thing; hits after that are ignored.
+	/// </summary>
+	public static float TakeDamage(GameObject thing, float energy, float damage, Vector3 explosionPosition, LootItem.LootSource source) {
+		if (energy <= 0) {
+			return energy;
+		}
+		energy -= damage;
+		if (energy <= 0) {
+			Wreck(thing, explosionPosition, source);
+		}
+		return energy;
+	}
+
+	/// <summary>
 	/// How a damageable thing goes at zero energy: an explosion at the given place (kept here with
 	/// the other copies), its loot from the level's loot manager, a point of experience for
 	/// Cthulhu, and the thing is destroyed.

@@ -18,12 +18,6 @@ public class Zeppelin : MonoBehaviour {
 	/// At zero energy it explodes, drops its loot and is destroyed; later hits are ignored.
 	/// </summary>
 	public void ReceiveDamage (float damage) {
-		if (energy <= 0) {
-			return;
-		}
-		energy -= damage;
-		if (energy <= 0) {
-			Effects.Wreck(gameObject, transform.position, LootItem.LootSource.ENEMY);
-		}
+		energy = Effects.TakeDamage(gameObject, energy, damage, transform.position, LootItem.LootSource.ENEMY);
 	}
 }
