@@ -14,7 +14,7 @@ public class DestroyableGroupBox : MonoBehaviour {
 	private Transform[] boxes;
 
 	void Start () {
-		// Kept from Start, because the boxes' explosions are parented to the group as well.
+		// The boxes are the group's children at Start; anything parented to it later is not one of them.
 		boxes = new Transform[transform.childCount];
 		for (int i = 0; i < boxes.Length; i++) {
 			boxes[i] = transform.GetChild(i);
