@@ -1232,9 +1232,7 @@ public class Cthulhu : MonoBehaviour
         n.transform.parent = transform.parent;
         n.transform.position = transform.position;
         n.myColor = Color.red;
-        n.ShowNumber(life);
-
-        this.damage = true;
+        n.ShowNumber(damage);
     }
 
     public void OnTriggerExitFather(Collider collision)
@@ -1272,6 +1270,8 @@ public class Cthulhu : MonoBehaviour
         }
 
         base.transform.position = targetVector;
+        // Play resumes before the life change, so the setter clamps it and a fall to 0 kills.
+        LevelData.game_pause = false;
         // A fall costs the giant form only its size. The small form loses 50 life.
         if (mode == MODE_HORROR) {
             ToggleMode();
@@ -1289,8 +1289,6 @@ public class Cthulhu : MonoBehaviour
         rigidbody.constraints = RigidbodyConstraints.None | RigidbodyConstraints.FreezeRotation;
 
         Audio.GetInstance().audioManager.Play("sfx_REVIVE_1UP_CONSUMED", cthulhu);
-
-        LevelData.game_pause = false;
     }
 
     void OnCollisionEnter(Collision collision)
@@ -1489,11 +1487,12 @@ public class Cthulhu : MonoBehaviour
             gui.UpdateLevelAmount((float)stars / level.starAmount);
         }
 
-        // Unlike star pickups, this runs each time the goal is met or exceeded, and it expects
-        // endStep to be set.
+        // Unlike star pickups, this runs each time the goal is met or exceeded.
         if (stars >= level.starAmount) {
             exit.ActivateExit();
-            endStep.GetComponent<BoxCollider>().enabled = false;
+            if (endStep != null) {
+                endStep.GetComponent<BoxCollider>().enabled = false;
+            }
             gui.goalFinish.SetActive(true);
         }
 
@@ -1532,9 +1531,9 @@ public class Cthulhu : MonoBehaviour
     {
 		if (tentaclePunch == true)
 		{
-            // Strikes up to the fifth use the normal sound. The monocle hat picks one of two
-            // power-up sounds at 50% each.
-            if (tentacleCount <= 5)
+            // Strikes before the fifth use the normal sound and the fifth the finishing reverb.
+            // The monocle hat picks one of two power-up sounds at 50% each.
+            if (tentacleCount < 5)
             {
                 string sound = "sfx_tentaclefinish1";
                 if (LevelData.level.gearEffect.equippedHat == "monocle")
@@ -1646,38 +1645,35 @@ public class Cthulhu : MonoBehaviour
                         }
                     }
 
-                    // From here on, targets take power * punchDamageMultiplier with a fresh roll.
-                    // The stat bonus computed above only reaches the four target types before
-                    // this.
                     if (transform.GetComponent<BaseEnemy>() != null)
                     {
                         ApplyShardEffect(transform);
-                        transform.GetComponent<BaseEnemy>().ReceiveDamage(power * punchDamageMultiplier);
+                        transform.GetComponent<BaseEnemy>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
                         punchsfxToPlay = punchFX[UnityEngine.Random.Range(0,punchFX.Length)];
                     }
 
                     if (transform.GetComponent<FlyingEnemy>() != null)
                     {
                         ApplyShardEffect(transform);
-                        transform.GetComponent<FlyingEnemy>().ReceiveDamage(power * punchDamageMultiplier);
+                        transform.GetComponent<FlyingEnemy>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
                         punchsfxToPlay = punchFX[UnityEngine.Random.Range(0, punchFX.Length)];
                     }
 
                     if (transform.GetComponent<DestroyableBox>() != null)
                     {
-                        transform.GetComponent<DestroyableBox>().ReceiveDamage(power * punchDamageMultiplier);
+                        transform.GetComponent<DestroyableBox>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
                         punchsfxToPlay = punchFX[UnityEngine.Random.Range(0, punchFX.Length)];
                     }
 
                     if (transform.GetComponent<PropaneTank>() != null) {
-                        transform.GetComponent<PropaneTank>().ReceiveDamage(power * punchDamageMultiplier);
+                        transform.GetComponent<PropaneTank>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
                         punchsfxToPlay = punchFX[UnityEngine.Random.Range(0, punchFX.Length)];
                     }
 
                     if (transform.GetComponent<BossHouse>() != null)
                     {
                         hitStars.GetNext(base.transform.position);
-                        transform.GetComponent<BossHouse>().ReceiveDamage(power * punchDamageMultiplier);
+                        transform.GetComponent<BossHouse>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
                         punchsfxToPlay = punchFX[UnityEngine.Random.Range(0, punchFX.Length)];
                     }
                 }

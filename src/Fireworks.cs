@@ -24,10 +24,11 @@ public class Fireworks : MonoBehaviour {
     }
 
     /// <summary>
-    /// fireCount is never reset, so enabling again after all five have fired goes past the array.
+    /// Each enable fires the five again from the first.
     /// </summary>
     void OnEnable()
     {
+        fireCount = 0;
         Invoke("ExplodeFire", 0.05f);
     }
 

@@ -5,10 +5,16 @@ public class GearEffect : MonoBehaviour
 
 	public bool restart = false;
 	public string equippedHat = string.Empty;
+	// The pending step of the regeneration chain, so a restart ends it before starting anew.
+	private HoldOn regeneration;
+	// Cthulhu's speeds before the speed hat, so a restart does not raise them again.
+	private float baseSpeedX, baseSpeedZ;
 	
 	void Start()
 	{
 		LevelData.gearEffect = this;
+		baseSpeedX = LevelData.CthuluInstance.speedX;
+		baseSpeedZ = LevelData.CthuluInstance.speedZ;
 		LookForHat();
 		Invoke("startEffects",1);
 	}
@@ -42,6 +48,9 @@ public class GearEffect : MonoBehaviour
 	void startEffects()
 	{
 		LevelData.CthuluInstance.DamageMultiplier = 1f;
+		if(regeneration != null){
+			regeneration.Cancel();
+		}
 		
 		Debug.Log("equippedHat "+equippedHat);
 		if(equippedHat==string.Empty){
@@ -55,7 +64,7 @@ public class GearEffect : MonoBehaviour
 		LevelData.useInfiniteEffect = false;
 		
 		if(equippedHat == "hat1"){
-			new HoldOn(1,regenerateLife);
+			regeneration = new HoldOn(1,regenerateLife);
 		}else if (equippedHat == "hat4"){
 			speedUp();
 		}else if (equippedHat == "hat2"){
@@ -97,12 +106,12 @@ public class GearEffect : MonoBehaviour
 	
 	void regenerateLife(){
 		LevelData.CthuluInstance.life += 2;
-		new HoldOn(1f,regenerateLife);
+		regeneration = new HoldOn(1f,regenerateLife);
 	}
 	
 	void speedUp(){
-		LevelData.CthuluInstance.speedX*=1.3f;
-		LevelData.CthuluInstance.speedZ*=1.3f;
+		LevelData.CthuluInstance.speedX = baseSpeedX*1.3f;
+		LevelData.CthuluInstance.speedZ = baseSpeedZ*1.3f;
 	}
 	
 	void hideMiGo(){

@@ -28,6 +28,8 @@ public class GenericProyectil : MonoBehaviour
 	private Vector3 prebPos = Vector3.zero;
 	
 	private bool destroyOnDeactivate;
+	// The layer of what the shot last hit, which picks the floor explosion.
+	private int hitLayer = -1;
 	// The shot's own damage and scale, which each enable starts from.
 	private int ownDamage;
 	private Vector3 ownScale;
@@ -60,6 +62,7 @@ public class GenericProyectil : MonoBehaviour
 			damage = ownDamage * LevelData.level.enemyDamageMultiplier;
 		
 		moving = true;
+		hitLayer = -1;
 		if(target != null)
 		{
 			
@@ -136,16 +139,14 @@ public class GenericProyectil : MonoBehaviour
 		targetPosition = origin * 100;
 		targetPosition.y = Mathf.Abs(targetPosition.y);
 		autoDestroy.Cancel();
-		new HoldOn(1.5f,DoExplotion);
+		autoDestroy = new HoldOn(1.5f,DoExplotion);
 	}
 	
 	private void DoExplotion()
 	{
 		Audio.GetInstance().audioManager.Play("sfx_elder_foeexplodes", t);
 		GameObject effect = null;
-		// collider is this projectile's own Collider, so the floor check uses the projectile's own
-		// layer, not the layer of what was hit.
-		if(collider.gameObject.layer == LayerMask.NameToLayer("floor"))
+		if(hitLayer == LayerMask.NameToLayer("floor"))
 			effect = GameComponents.effects.getEffect(Effects.Types.ExplotionA ,  true);
 		else
 			effect = GameComponents.effects.getEffect(Effects.Types.ExplotionB ,  true);
@@ -165,6 +166,7 @@ public class GenericProyectil : MonoBehaviour
 			// Tests whether the hit object's layer bit is set in this mask.
 			if ((layerMask[i].value & 1 << collider.gameObject.layer) != 0)
 			{  
+				hitLayer = collider.gameObject.layer;
 				// Animated shots stop and hide their sprite here instead of exploding.
 				if(animator != null)
 					animator.SetBool("hit" ,true);

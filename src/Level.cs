@@ -46,7 +46,7 @@ public class Level : MonoBehaviour {
 	
 	void Start () {
 		// Level IDs start at 1 and levelNames is zero-based, so levelID n maps to levelNames[n-1].
-		if(levelID<GameData.levelNames.Length)
+		if(levelID<=GameData.levelNames.Length)
 		{
 			GameData.load_level = GameData.levelNames[levelID-1];
 		}

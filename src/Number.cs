@@ -48,8 +48,12 @@ public class Number : MonoBehaviour {
 	}
 	
 	void Update(){
-		// A pause hides the number outright instead of freezing it.
+		// A pause hides the number outright instead of freezing it, digits included.
 		if(LevelData.game_pause){
+			if(t1!=null)
+				t1.gameObject.SetActive(false);
+			if(t2!=null)
+				t2.gameObject.SetActive(false);
 			gameObject.SetActive(false);
 			return;
 		}

@@ -49,7 +49,8 @@ public class BonusTests : LevelScene
 	public void ASilverKeyOpensTheBonusWhoseStarsAndItemsAreCollectedUntilCthulhuFallsPastTheWorld()
 	{
 		RegisterBonusLevel();
-		BuildLevel();
+		// A level with no end step: the bonus stars still reach the goal and open the exit.
+		BuildLevel(starGoal: 6, configure: () => cthulhu.endStep = null);
 		Play();
 		GameObject hole = Make("Keyhole", null, typeof(BoxCollider));
 		hole.tag = "Keyhole";
@@ -103,6 +104,7 @@ public class BonusTests : LevelScene
 			EngineHost.Send(fall, "OnCollisionEnter", EngineHost.MakeCollision(placed.First(t => t.name == name).gameObject));
 		}
 		Assert.Equal(6, cthulhu.stars);
+		Assert.True(exit.GetComponent<BoxCollider>().enabled);
 		Assert.Equal(6, Bonus.BONUS_STARS);
 		Assert.Equal("6", gui.stars.text);
 		Assert.Equal("1", In<UILabel>(guiGo, "top_left/horrorInClay/Label").text);

@@ -126,6 +126,12 @@ public class CthulhuTests : LevelScene
 		EngineHost.Send(cthulhuGo, "OnTriggerExitFather", box.GetComponent<Collider>());
 		cthulhu.OnHitPunch();
 		Assert.Equal(98999f, target.energy);
+		// Each punch stat point adds 5 to the multiplier.
+		GameData.instance.stat_punch = 2;
+		cthulhu.criticalChance = 0;
+		Hit(box);
+		cthulhu.OnHitPunch();
+		Assert.Equal(98988f, target.energy);
 	}
 
 	[Fact]

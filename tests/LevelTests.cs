@@ -102,7 +102,16 @@ public class LevelTests : LevelScene
 		Assert.Equal("86", Label("top_left/energy").text);
 		Assert.Equal(new Vector3(5000, 0, 0), body.addedForces.Last());
 		GameObject number = GameObject.Find("Number");
-		Assert.True(number.transform.Find("num1/8").gameObject.activeSelf && number.transform.Find("num2/6").gameObject.activeSelf);
+		Assert.True(number.transform.Find("num1/1").gameObject.activeSelf && number.transform.Find("num2/4").gameObject.activeSelf);
+		// A pause hides the number; the next hit shows only its own digits.
+		LevelData.game_pause = true;
+		Frames(1);
+		LevelData.game_pause = false;
+		shot.GetComponent<GenericProyectil>().damage = 30;
+		Hit(shot);
+		Assert.Equal(62, cthulhu.life);
+		Assert.True(number.transform.Find("num1/2").gameObject.activeSelf);
+		Assert.False(number.transform.Find("num1/1").gameObject.activeSelf);
 
 		cthulhu.TakeDamage(200);
 		Assert.Equal(0, cthulhu.life);
@@ -116,6 +125,25 @@ public class LevelTests : LevelScene
 		EngineHost.Send(lose, "OnClickButton", lose.transform.Find("restart/Button").gameObject);
 		Assert.Equal("Level3", GameData.load_level);
 		Assert.Equal("loading", EngineHost.RequestedScene, ignoreCase: true);
+	}
+
+	[Fact]
+	public void AFallOntoTheBottomWallRespawnsWith50LessLifeAndAFallTo0Kills()
+	{
+		BuildLevel();
+		Play();
+		GameObject wall = Make("bottomWall", null, typeof(BoxCollider));
+		Touch(wall);
+		Assert.True(LevelData.game_pause);
+		EngineHost.Run(2.1f);
+		Assert.Equal(50, cthulhu.life);
+		Assert.False(LevelData.game_pause);
+		Touch(wall);
+		EngineHost.Run(2.1f);
+		Assert.Equal(0, cthulhu.life);
+		Assert.True(LevelData.game_pause);
+		EngineHost.Run(2.1f);
+		Assert.True(guiGo.transform.Find("GameOver").gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -181,6 +209,24 @@ public class LevelTests : LevelScene
 			EngineHost.Run(2.5f);
 			Assert.True(entry.applied(), entry.hat);
 		}
+
+		// Back from the shop (restart) one regeneration chain runs, and another hat ends it.
+		System.IO.File.Delete(prefsFile);
+		Relaunch();
+		Wear("hat1");
+		BuildLevel();
+		Play();
+		EngineHost.Run(1.5f);
+		level.gearEffect.restart = true;
+		Frames(1);
+		cthulhu.life = 50;
+		EngineHost.Run(2.5f);
+		Assert.Equal(54, cthulhu.life);
+		Wear("hat4");
+		level.gearEffect.restart = true;
+		Frames(1);
+		EngineHost.Run(2.5f);
+		Assert.Equal(54, cthulhu.life);
 	}
 
 	static bool Run(float seconds)

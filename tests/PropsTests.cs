@@ -40,7 +40,7 @@ public class PropsTests : LevelScene
 		EngineHost.Send(shot, "OnTriggerEnter", Solid("floor", 9, "floor").collider);
 		Frames(1);
 		Assert.False(shot.activeSelf);
-		Assert.Equal(shot.transform.position, GameObject.Find("ExplotionB").transform.position);
+		Assert.Equal(shot.transform.position, GameObject.Find("ExplotionA").transform.position);
 
 		// The same copy again, from the right: it starts from its own damage and facing.
 		Assert.Same(shot, level.TankBulletPool.GetNext(new Vector3(0.5f, 3, 0)));
@@ -281,6 +281,9 @@ public class SmallPropsTests : GameTest
 		Assert.Single(fireworks.transform.Cast<Transform>(), t => t.gameObject.activeSelf);
 		EngineHost.Run(2.2f);
 		Assert.All(fireworks.transform.Cast<Transform>(), t => Assert.True(t.gameObject.activeSelf));
+		fireworks.SetActive(false);
+		fireworks.SetActive(true);
+		EngineHost.Run(3f);
 
 		GameObject ground = Make("ground", null, typeof(BoxCollider));
 		ground.transform.position = new Vector3(20, 0, 0);
