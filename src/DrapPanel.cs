@@ -169,6 +169,7 @@ public class DrapPanel : MonoBehaviour
 		GameData.androidBuy.OnProductListRequestFailed -= new Action<string>(this.OnAndroidProductListRequestFailed);
 		GameData.androidBuy.OnProductUnlockBuyed -= new Action(this.OnAndroidProductUnlockBuyed);
 		GameData.androidBuy.OnError -= new Action<string>(this.OnAndroidError);
+		UnityEngine.Object.Destroy(this.alert.gameObject);
 	}
 
 	private void OnProductsReceived(List<StoreKitProduct> allProducts)

@@ -10,6 +10,9 @@ public class FacebookConnect : MonoBehaviour
 {
 	private bool enabled;
 
+	// Profile requests made again after an error since the last login; a few are tried, then none.
+	private int nameRetries;
+
 	private void Awake()
 	{
 		this.enabled = false;
@@ -41,6 +44,7 @@ public class FacebookConnect : MonoBehaviour
 	private void OnLoggedIn()
 	{
 		Debug.Log("Logged in. ID: " + FB.UserId);
+		this.nameRetries = 0;
 		// Only first_name is needed for the message.
 		FB.API("/me?fields=id,first_name", HttpMethod.GET, new FacebookDelegate(this.GetNameCallback), null);
 	}
@@ -51,7 +55,10 @@ public class FacebookConnect : MonoBehaviour
 		if (result.Error != null)
 		{
 			Debug.LogError(result.Error);
-			FB.API("/me?fields=id,first_name", HttpMethod.GET, new FacebookDelegate(this.GetNameCallback), null);
+			if (this.nameRetries++ < 3)
+			{
+				FB.API("/me?fields=id,first_name", HttpMethod.GET, new FacebookDelegate(this.GetNameCallback), null);
+			}
 			return;
 		}
 		// The message is built only after the profile arrives, because it needs the player's first

@@ -32,7 +32,7 @@ public class GUIArrow : MonoBehaviour
 		float num = Vector2.Distance(this.cPos, this.fPos);
 		float num2 = -(Mathf.Abs(this.cPos.y) - Mathf.Abs(this.fPos.y));
 		float num3 = num2 / num;
-		float num4 = 57.29578f * Mathf.Atan(num3);
+		float num4 = 57.29578f * Mathf.Asin(num3);
 		if (this.cPos.x > this.fPos.x)
 		{
 			num4 = 180f - num4;

@@ -457,7 +457,7 @@ public class GameData{
 			}
 		}
 		
-		if(!nameExist && notocupied > -1) {
+		if(!nameExist && notocupied > -1 && !negative) {
 			ret = SetInventoryData (notocupied, spName, 1);
 		}
 

@@ -148,7 +148,7 @@ public class GameGUI : MonoBehaviour
 			yield return null;
 		}
 		level_black.color = Color.black;
-		exp_bar.fillAmount = 0f;
+		SetExperience(0f);
 	}
 
 	void HideNyan(){

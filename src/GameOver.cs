@@ -9,6 +9,7 @@ public class GameOver : MonoBehaviour {
 
 	void Awake(){
 		back = transform.Find("back").gameObject;
+		next = transform.Find("next").gameObject;
 		restart = transform.Find("restart").gameObject;
 		percent = transform.Find("percent").GetComponent<UILabel>();
 		title = transform.Find("title").GetComponent<UILabel>();

@@ -129,12 +129,12 @@ public class LeftPanel : MonoBehaviour {
 		if (clicked)
 		{
 			back.spriteName = "left_bot_down";
-			title.color = new Color(234, 255, 255);
+			title.color = new Color(234 / 255f, 255 / 255f, 255 / 255f);
 		}
 		else
 		{
 			back.spriteName = "left_bot_up";
-			title.color = new Color(255, 0, 248);
+			title.color = new Color(255 / 255f, 0, 248 / 255f);
 		}
 	}
 

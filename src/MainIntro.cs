@@ -112,6 +112,8 @@ public class MainIntro : MonoBehaviour {
 	}
 	
 	void OnClickSkip(){
+		// The dialog's steps still pending are dropped, so nothing shows during the fade.
+		CancelInvoke();
 		skipBot.SetActive(false);
 		texto.gameObject.SetActive(false);
 		arrow.GetComponent<Animator>().SetBool("end",true);

@@ -561,16 +561,19 @@ public class MapScreen : MonoBehaviour {
 		star.gameObject.SetActive(true);
 		star.color = Color.white;
 		keystone.gameObject.SetActive(true);
-		if(currentLevel == -1){
-			currentLevel = GameData.instance.keystones.Length;
+		// With every level done (currentLevel -1) the last level's marks show; currentLevel itself
+		// stays -1, so the map still places Cthulhu at the win position.
+		int shownLevel = currentLevel;
+		if(shownLevel == -1){
+			shownLevel = GameData.instance.keystones.Length;
 		}
-		if(GameData.instance.keystones[currentLevel - 1]){
+		if(GameData.instance.keystones[shownLevel - 1]){
 			keystone.color = Color.white;
 		}
 		
 		bonus.gameObject.SetActive(true);
 		
-		if(GameData.instance.bonuses[currentLevel - 1]){
+		if(GameData.instance.bonuses[shownLevel - 1]){
 			bonus.color = Color.white;
 		}
 		

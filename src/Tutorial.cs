@@ -21,9 +21,12 @@ public class Tutorial : MonoBehaviour
 	public void ShowTutorial(string pTexto, bool pUseArrow, int id)
 	{
 		this.amigo.gameObject.SetActive(false);
-		// Cancels a hide still pending from the last dialog, so it cannot switch the companion off
-		// in the middle of this one.
+		// Cancels the exit steps still pending from the last dialog, so they cannot end the pause
+		// or switch the companion off in the middle of this one.
 		base.CancelInvoke("AmigoHide");
+		base.CancelInvoke("AmigoOut");
+		base.CancelInvoke("ToRemovePause");
+		this.tutID = id;
 		LevelData.game_pause = true;
 		base.gameObject.SetActive(true);
 		this.arrow.SetActive(false);
@@ -68,6 +71,8 @@ public class Tutorial : MonoBehaviour
 			LevelData.gui.HydeNyan();
 		}
 		base.CancelInvoke("AmigoHide");
+		base.CancelInvoke("AmigoOut");
+		base.CancelInvoke("ToRemovePause");
 		Debug.Log("SHOW MULTI");
 		this.tutID = id;
 		LevelData.game_pause = true;

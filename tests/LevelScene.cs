@@ -109,7 +109,7 @@ public abstract class LevelScene : GameTest
 		Child(guiGo, "Circles", typeof(GUICircles));
 		Child(guiGo, "PausePanel/SoundVolumePanel/sound", typeof(UIScrollBar));
 		Child(guiGo, "PausePanel/SoundVolumePanel/music", typeof(UIScrollBar));
-		foreach (string path in new[] { "back/Button", "restart/Button", "map/Button" }) {
+		foreach (string path in new[] { "back/Button", "next/Button", "restart/Button", "map/Button" }) {
 			Child(guiGo, "GameOver/" + path);
 		}
 		Child(guiGo, "GameOver/percent", typeof(UILabel));

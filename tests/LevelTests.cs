@@ -122,6 +122,9 @@ public class LevelTests : LevelScene
 		Assert.True(lose.activeSelf);
 		Assert.Equal("UNSPEAKABLE failure!", In<UILabel>(lose, "title").text);
 		Assert.Contains("GameOver/Lose/Level 3/0", ga.Events);
+		lose.GetComponent<GameOver>().SetWin(5);
+		Assert.True(lose.transform.Find("next").gameObject.activeSelf);
+		Assert.Equal(0.25f, GameData.instance.levels[2]);
 		EngineHost.Send(lose, "OnClickButton", lose.transform.Find("restart/Button").gameObject);
 		Assert.Equal("Level3", GameData.load_level);
 		Assert.Equal("loading", EngineHost.RequestedScene, ignoreCase: true);
@@ -310,5 +313,7 @@ public class LevelTests : LevelScene
 		EngineHost.Run(3.1f);
 		Assert.True(tutorial.amigo.activeSelf && tutorial.texto.gameObject.activeSelf);
 		Assert.False(tutorialArrow.activeSelf);
+		tutorial.ArrowClick();
+		Assert.True(GameData.instance.GetTutorialStateByLevelAndPosition(3, 1));
 	}
 }

@@ -87,6 +87,16 @@ public class MapTests : MenuScene
 		EngineHost.Run(1.6f);
 		Assert.Equal("Level11", GameData.load_level);
 		Assert.Equal(new[] { "Loading" }, EngineHost.SceneRequests);
+
+		// Every level done: the map shows the last one, with Cthulhu on it.
+		for (int i = 0; i < 15; i++) {
+			GameData.instance.SetLevelPercent(i, 0.5f);
+		}
+		EngineHost.Reset();
+		Services();
+		OpenMap();
+		Assert.Equal(new Vector3(-1793, -408, 0), map.panel.localPosition);
+		Assert.Equal(Level(15).localPosition + new Vector3(0, 0.19f, 0), map.panel.Find("Cthulhu").localPosition);
 	}
 
 	[Fact]

@@ -159,6 +159,9 @@ public class PropsTests : LevelScene
 		Assert.Equal(0f, arrow.transform.localEulerAngles.z, 3);
 		EngineHost.Run(0.6f);
 		Assert.True(a.collider.enabled);
+		cthulhuGo.transform.position = new Vector3(60, 10, 0);
+		Frames(1);
+		Assert.Equal(270f, arrow.transform.localEulerAngles.z, 3);
 
 		cthulhuGo.transform.position = new Vector3(70, 0, 0);
 		Frames(1);

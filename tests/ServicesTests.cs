@@ -60,6 +60,9 @@ public class ServicesTests : GameTest
 		EngineHost.Send(page, "OnClickFB");
 		Assert.False(FB.IsLoggedIn);
 		Assert.DoesNotContain("[FB] feed post", printed.ToString());
+		// A failing profile request is tried again a few times, then given up.
+		EngineHost.Send(page, "GetNameCallback", new FBResult(null, "API refused: not logged in"));
+		Assert.DoesNotContain("[FB] feed post", printed.ToString());
 
 		Environment.SetEnvironmentVariable("FB_LOCAL_USER_ID", "1001");
 		EngineHost.Send(page, "OnClickFB");
