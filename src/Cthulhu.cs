@@ -1232,7 +1232,7 @@ public class Cthulhu : MonoBehaviour
         n.transform.parent = transform.parent;
         n.transform.position = transform.position;
         n.myColor = Color.red;
-        n.ShowNumber(damage);
+        n.ShowNumber(life);
     }
 
     public void OnTriggerExitFather(Collider collision)

@@ -102,7 +102,7 @@ public class LevelTests : LevelScene
 		Assert.Equal("86", Label("top_left/energy").text);
 		Assert.Equal(new Vector3(5000, 0, 0), body.addedForces.Last());
 		GameObject number = GameObject.Find("Number");
-		Assert.True(number.transform.Find("num1/1").gameObject.activeSelf && number.transform.Find("num2/4").gameObject.activeSelf);
+		Assert.True(number.transform.Find("num1/8").gameObject.activeSelf && number.transform.Find("num2/6").gameObject.activeSelf);
 		// A pause hides the number; the next hit shows only its own digits.
 		LevelData.game_pause = true;
 		Frames(1);
@@ -110,8 +110,8 @@ public class LevelTests : LevelScene
 		shot.GetComponent<GenericProyectil>().damage = 30;
 		Hit(shot);
 		Assert.Equal(62, cthulhu.life);
-		Assert.True(number.transform.Find("num1/2").gameObject.activeSelf);
-		Assert.False(number.transform.Find("num1/1").gameObject.activeSelf);
+		Assert.True(number.transform.Find("num1/6").gameObject.activeSelf);
+		Assert.False(number.transform.Find("num1/8").gameObject.activeSelf);
 
 		cthulhu.TakeDamage(200);
 		Assert.Equal(0, cthulhu.life);
