@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 16: the keyhole opens the bonus level, whose rows come from BonusPatterns.</summary>
+/// <summary>The keyhole opens the bonus level, whose rows come from BonusPatterns.</summary>
 public class BonusTests : LevelScene
 {
 	static Transform Prefab(string name, string tag)

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 14: the power-up circles, the spells they start and the circle unlock.</summary>
+/// <summary>The power-up circles, the spells they start and the circle unlock.</summary>
 public class CirclesTests : LevelScene
 {
 	GameObject Circle(int i) { return guiGo.transform.Find("Circles/circle" + i).gameObject; }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 10 (horror mode and level up) and the rules of Cthulhu and HoldOn.</summary>
+/// <summary>Horror mode and level up, and the rules of Cthulhu and HoldOn.</summary>
 public class CthulhuTests : LevelScene
 {
 	[Fact]

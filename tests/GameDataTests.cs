@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-/// <summary>Job 2: saved progress in GameData, read back by a later run; the ShuffleBag the loot draws from.</summary>
+/// <summary>Saved progress in GameData, read back by a later run; the ShuffleBag the loot draws from.</summary>
 public class GameDataTests : GameTest
 {
 	private static string Slots(GameData d)

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 8 (playing a level), 9 (damage, death, continue), 15 (gear effects), 17 (tutorials).</summary>
+/// <summary>Playing a level; damage, death and continue; gear effects; tutorials.</summary>
 public class LevelTests : LevelScene
 {
 	UILabel Label(string path) { return In<UILabel>(guiGo, path); }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 1: boot and scene loading, through the loading screen of the first scene.</summary>
+/// <summary>Boot and scene loading, through the loading screen of the first scene.</summary>
 public class LoadingTests : GameTest
 {
 	private Loading BuildFirstScene()

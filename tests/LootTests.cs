@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 13 (loot and destruction) and the LootManager rules: drop order, queued items, star split.</summary>
+/// <summary>Loot and destruction, and the LootManager rules: drop order, queued items, star split.</summary>
 public class LootTests : LevelScene
 {
 	static int Count(string name) { return Object.FindObjectsOfType<GameObject>().Count(go => go.name == name); }

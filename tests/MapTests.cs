@@ -2,7 +2,7 @@ using OnePF;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 5: the world map, from saved progress to the chosen level, and its rules.</summary>
+/// <summary>The world map, from saved progress to the chosen level, and its rules.</summary>
 public class MapTests : MenuScene
 {
 	private string Text(Transform parent, string path)

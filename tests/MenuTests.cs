@@ -4,7 +4,7 @@ using OnePF;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 3 (intro), 4 (title screen) and 7 (in-app purchases).</summary>
+/// <summary>The intro, the title screen and the in-app purchases.</summary>
 public class MenuTests : GameTest
 {
 	private static AndroidBuy Store(bool started = true)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 11 and 12: the pause menu and the win page of a level.</summary>
+/// <summary>The pause menu and the win page of a level.</summary>
 public class PauseWinTests : LevelScene
 {
 	private GameObject Pause()

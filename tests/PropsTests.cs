@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 20 (enemy attacks) and 21 (level props) in a playable level.</summary>
+/// <summary>Enemy attacks and level props in a playable level.</summary>
 public class PropsTests : LevelScene
 {
 	Collider Body { get { return cthulhuGo.GetComponent<Collider>(); } }
@@ -223,7 +223,7 @@ public class PropsTests : LevelScene
 	}
 }
 
-/// <summary>Job 21: the props that need no level around them.</summary>
+/// <summary>The props that need no level around them.</summary>
 public class SmallPropsTests : GameTest
 {
 	[Fact]

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 18 (Facebook brag), 19 (sound), 22 (joystick sizing), 23 (debug screens), 24 (UI inventory examples).</summary>
+/// <summary>The Facebook brag, sound, joystick sizing, the debug screens and the UI inventory examples.</summary>
 public class ServicesTests : GameTest
 {
 	private readonly TextWriter console = Console.Out;

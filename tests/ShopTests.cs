@@ -2,7 +2,7 @@ using OnePF;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 6: the chaos shop, and its refusals and star chests.</summary>
+/// <summary>The chaos shop, and its refusals and star chests.</summary>
 public class ShopTests : MenuScene
 {
 	private UILabel Label(string path)
