@@ -20,9 +20,9 @@ public class CIrclesPopUp : MonoBehaviour
 	public void ShowPopUp(string type)
 	{
 		LevelData.game_pause = true;
-		base.transform.Find("Buying").gameObject.SetActive(false);
-		base.transform.Find("Not").gameObject.SetActive(false);
-		base.transform.Find("Unlock").gameObject.SetActive(false);
+		base.transform.Find(BUYING).gameObject.SetActive(false);
+		base.transform.Find(NOT_ENOUGHT_MONEY).gameObject.SetActive(false);
+		base.transform.Find(UNLOCK_CIRCLE).gameObject.SetActive(false);
 		base.transform.Find(type).gameObject.SetActive(true);
 		base.gameObject.SetActive(true);
 	}
@@ -35,16 +35,15 @@ public class CIrclesPopUp : MonoBehaviour
 
 	private void OnClickAddButton()
 	{
-		if ((float)GameData.instance.chaosStars >= this.addValue)
+		if (GameData.instance.chaosStars >= this.addValue)
 		{
-			GameData gameData = GameData.instance;
-			gameData.chaosStars -= (int)this.addValue;
+			GameData.instance.chaosStars -= (int)this.addValue;
 			LevelData.gui.stars.text = GameData.instance.chaosStars.ToString();
 			Audio.GetInstance().audioManager.Play("sfx_SHOP_purchase");
 			for (int i = 0; i < GameData.instance.inventory.Length; i++)
 			{
-				Inventory inventory = GameData.instance.inventory[i];
-				if (inventory.name == "blocked")
+				Inventory slot = GameData.instance.inventory[i];
+				if (slot.name == "blocked")
 				{
 					GameData.instance.SetInventoryData(i, "empty", 0);
 					break;
@@ -55,7 +54,7 @@ public class CIrclesPopUp : MonoBehaviour
 		}
 		else
 		{
-			this.ShowPopUp("Not");
+			this.ShowPopUp(NOT_ENOUGHT_MONEY);
 		}
 	}
 }

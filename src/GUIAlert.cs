@@ -19,7 +19,7 @@ public class GUIAlert : MonoBehaviour {
 		gameObject.SetActive (true);
 		loading.SetActive (true);
 		texto.gameObject.SetActive (false);
-		close.gameObject.SetActive (false);
+		close.SetActive (false);
 		gameObject.SetActive (true);
 	}
 
@@ -32,7 +32,7 @@ public class GUIAlert : MonoBehaviour {
 		Debug.Log ("text");
 		loading.SetActive (false);
 		texto.gameObject.SetActive (true);
-		close.gameObject.SetActive (true);
+		close.SetActive (true);
 		texto.text = pTexto;
 		gameObject.SetActive (true);
 	}

@@ -29,17 +29,17 @@ public class GUIArrow : MonoBehaviour
 		}
 		this.cPos = this.Cthulhu.position;
 		this.fPos = this.FinishLine.position;
-		float num = Vector2.Distance(this.cPos, this.fPos);
-		float num2 = -(Mathf.Abs(this.cPos.y) - Mathf.Abs(this.fPos.y));
-		float num3 = num2 / num;
-		float num4 = 57.29578f * Mathf.Asin(num3);
+		float distance = Vector2.Distance(this.cPos, this.fPos);
+		float heightDiff = -(Mathf.Abs(this.cPos.y) - Mathf.Abs(this.fPos.y));
+		float sine = heightDiff / distance;
+		float angle = Mathf.Rad2Deg * Mathf.Asin(sine);
 		if (this.cPos.x > this.fPos.x)
 		{
-			num4 = 180f - num4;
+			angle = 180f - angle;
 		}
-		if (!float.IsNaN(num4))
+		if (!float.IsNaN(angle))
 		{
-			this.myRot.z = num4;
+			this.myRot.z = angle;
 			base.transform.localEulerAngles = this.myRot;
 		}
 	}

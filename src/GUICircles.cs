@@ -24,12 +24,12 @@ public class GUICircles : MonoBehaviour
 		Inventory[] inventory = GameData.instance.inventory;
 		for (int i = 0; i < inventory.Length; i++)
 		{
-			Inventory inventory2 = inventory[i];
-			OptionCircle component = base.transform.Find("circle" + (i + 1)).GetComponent<OptionCircle>();
-			component.SetCircleType(inventory2.name);
-			if (inventory2.name != "blocked" && inventory2.name != "empty")
+			Inventory slot = inventory[i];
+			OptionCircle circle = base.transform.Find("circle" + (i + 1)).GetComponent<OptionCircle>();
+			circle.SetCircleType(slot.name);
+			if (slot.name != "blocked" && slot.name != "empty")
 			{
-				component.SetActiveData(inventory2.name, inventory2.value);
+				circle.SetActiveData(slot.name, slot.value);
 			}
 		}
 	}
@@ -42,7 +42,7 @@ public class GUICircles : MonoBehaviour
 	public void ExecutePowerUp(string pname, bool reduce = true)
 	{
 		bool potionEffect = GameComponents.effects.GetPotionEffect(pname);
-		UnityEngine.Debug.Log("execEffect " + potionEffect);
+		Debug.Log("execEffect " + potionEffect);
 		if (potionEffect)
 		{
 			if (reduce)

@@ -27,7 +27,7 @@ public class GameOver : MonoBehaviour {
 		if(pstars > LevelData.MaxStarAmount){
 			pstars = LevelData.MaxStarAmount;
 		}
-		GameData.instance.SetLevelPercent(LevelData.levelID - 1, (float)pstars / (float)LevelData.MaxStarAmount);
+		GameData.instance.SetLevelPercent(LevelData.levelID - 1, (float)pstars / LevelData.MaxStarAmount);
 		Audio.GetInstance().audioManager.Play("sfx_AREAOWNED");
 	}
 

@@ -6,8 +6,8 @@ public class LevelUp : MonoBehaviour {
 	MapScreen			parent			= null;
 	
 	private void Start () {
-		anim = (Animator)transform.GetComponent<Animator>();
-		parent = (MapScreen)transform.parent.GetComponent<MapScreen>();
+		anim = transform.GetComponent<Animator>();
+		parent = transform.parent.GetComponent<MapScreen>();
 		parent.ShopButtonEnable(false);
 		
 		Audio.GetInstance().audioManager.Play("LEVELUP_POPUP2");

@@ -21,23 +21,23 @@ public class PlaneWarning : MonoBehaviour
 		{
 			return;
 		}
-		float num = Mathf.Abs(Mathf.Abs(LevelData.Cthulu.position.z) - Mathf.Abs(pos.z)) / 10f;
+		float offsetY = Mathf.Abs(Mathf.Abs(LevelData.Cthulu.position.z) - Mathf.Abs(pos.z)) / 10f;
 		if (LevelData.Cthulu.position.z < pos.z)
 		{
-			num *= -1f;
+			offsetY *= -1f;
 		}
 		Vector3 v = this.posIni;
-		v.y += num;
+		v.y += offsetY;
 		base.transform.position = v;
 		this.anim.SetBool("warning", true);
 		base.Invoke("WarningToFalse", 0.1f);
-		float num2 = duration - 1f;
-		if (num2 < 0.1f)
+		float explodeDelay = duration - 1f;
+		if (explodeDelay < 0.1f)
 		{
-			num2 = 0.1f;
+			explodeDelay = 0.1f;
 		}
 		this.isWarning = true;
-		base.Invoke("SetWarningExplode", num2);
+		base.Invoke("SetWarningExplode", explodeDelay);
 	}
 
 	private void WarningToFalse()
