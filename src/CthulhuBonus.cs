@@ -3,7 +3,7 @@ using UnityEngine;
 public class CthulhuBonus : MonoBehaviour {
 	private Transform cthulhu;
 	public CthulhuCameraBonus cameraBonus;
-	private bool flag=false;
+	private bool cameraSwitched=false;
 	public UMJDemo_Joystick joystick;
 	private float currentJoystickDistance = 0f;
 	public float joystickForceLimit = 20f;
@@ -178,8 +178,8 @@ public class CthulhuBonus : MonoBehaviour {
 		
 		
 		//To change the point of view of the camera.
-		if (cthulhu.localPosition.y <= 0f && !flag) {
-			flag = true;
+		if (cthulhu.localPosition.y <= 0f && !cameraSwitched) {
+			cameraSwitched = true;
 			cameraBonus.SetCthulhu(cthulhu);
 		}
 
@@ -188,7 +188,7 @@ public class CthulhuBonus : MonoBehaviour {
 		
 		// Flips the sprite by mirroring x scale; zero input keeps the last facing.
 		if (xDirection!=0) {
-			cthulhu.localScale=new Vector3((float)xDirection,1f,1f);
+			cthulhu.localScale=new Vector3(xDirection,1f,1f);
 		}
 
 		

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public class DrapPanel : MonoBehaviour
@@ -26,10 +25,6 @@ public class DrapPanel : MonoBehaviour
 	private int currentID;
 
 	private int chaosBuyAmount;
-
-	public DrapPanel()
-	{
-	}
 
 	private void Start()
 	{
@@ -67,8 +62,8 @@ public class DrapPanel : MonoBehaviour
 
 	private void OnEnable()
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Alert") as GameObject);
-		this.alert = gameObject.GetComponent<GUIAlert>();
+		GameObject alertObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Alert") as GameObject);
+		this.alert = alertObject.GetComponent<GUIAlert>();
 		Debug.Log("GET PRODUCTS ---");
 		GameData.androidBuy.OnMakePurchaseOK += new Action<string>(this.OnAndroidMakePurchaseOK);
 		GameData.androidBuy.OnProductListRequestFailed += new Action<string>(this.OnAndroidProductListRequestFailed);
@@ -199,8 +194,8 @@ public class DrapPanel : MonoBehaviour
 					}
 					else
 					{
-						int num = GameData.instance.UpdateInventoryData(this.itemsInfo[this.currentID].sprite, false);
-						if (num > 0)
+						int itemCount = GameData.instance.UpdateInventoryData(this.itemsInfo[this.currentID].sprite, false);
+						if (itemCount > 0)
 						{
 							this.inventory.UpdateItems();
 							GameData.instance.chaosStars -= this.itemsInfo[this.currentID].stars;
@@ -215,15 +210,15 @@ public class DrapPanel : MonoBehaviour
 				}
 				else
 				{
-					int num = GameData.instance.UpdateInventoryData(this.itemsInfo[this.currentID].sprite, false);
+					int itemCount = GameData.instance.UpdateInventoryData(this.itemsInfo[this.currentID].sprite, false);
 					if(this.currentID == 11)
 					{
-						num = GameData.instance.UpdateInventoryData(this.itemsInfo[this.currentID].sprite, false);
-						num = GameData.instance.UpdateInventoryData(this.itemsInfo[this.currentID].sprite, false);
-						num = GameData.instance.UpdateInventoryData(this.itemsInfo[this.currentID].sprite, false);
-						num = GameData.instance.UpdateInventoryData(this.itemsInfo[this.currentID].sprite, false);
+						itemCount = GameData.instance.UpdateInventoryData(this.itemsInfo[this.currentID].sprite, false);
+						itemCount = GameData.instance.UpdateInventoryData(this.itemsInfo[this.currentID].sprite, false);
+						itemCount = GameData.instance.UpdateInventoryData(this.itemsInfo[this.currentID].sprite, false);
+						itemCount = GameData.instance.UpdateInventoryData(this.itemsInfo[this.currentID].sprite, false);
 					}
-					if (num > 0)
+					if (itemCount > 0)
 					{
 						this.inventory.UpdateItems();
 						GameData.instance.chaosStars -= this.itemsInfo[this.currentID].stars;
@@ -289,8 +284,8 @@ public class DrapPanel : MonoBehaviour
 		else
 		{
 			this.market.leftPanel.SetGear();
-			int num = GameData.instance.UpdateGearData(this.itemsInfo[this.currentID].sprite);
-			if (num > 0)
+			int gearAdded = GameData.instance.UpdateGearData(this.itemsInfo[this.currentID].sprite);
+			if (gearAdded > 0)
 			{
 				GameData.instance.chaosStars -= this.itemsInfo[this.currentID].stars;
 				this.gear.UpdateItems();
@@ -354,16 +349,13 @@ public class DrapPanel : MonoBehaviour
 
 	private void OnClickBuy(GameObject bot)
 	{
-		if (LevelData.market_pause)
+		if (!LevelData.market_pause)
 		{
-		}
-		else
-		{
-			string[] array = bot.transform.name.Split(new char[]
+			string[] nameParts = bot.transform.name.Split(new char[]
 			{
 				'm'
 			});
-			int id = int.Parse(array[1]) - 1;
+			int id = int.Parse(nameParts[1]) - 1;
 			this.SetSale(id);
 		}
 	}
@@ -371,11 +363,11 @@ public class DrapPanel : MonoBehaviour
 	private void OnClickQuestion(GameObject bot)
 	{
 		Debug.Log("CLICK");
-		string[] array = bot.transform.parent.parent.name.Split(new char[]
+		string[] nameParts = bot.transform.parent.parent.name.Split(new char[]
 		{
 			'm'
 		});
-		int id = int.Parse(array[1]) - 1;
+		int id = int.Parse(nameParts[1]) - 1;
 		this.SetSale(id);
 	}
 }

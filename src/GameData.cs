@@ -494,7 +494,7 @@ public class GameData{
 		}
 		set {
 			_fx = value;
-			UnityEngine.Debug.Log("SET FX " + _fx);
+			Debug.Log("SET FX " + _fx);
 			PlayerPrefs.SetInt("GameFX", _fx);
 			PlayerPrefs.Save();
 		}
@@ -505,7 +505,7 @@ public class GameData{
 			return _music;
 		}
 		set {
-			UnityEngine.Debug.Log("SET MUSIC " + value);
+			Debug.Log("SET MUSIC " + value);
 			_music = value;
 			PlayerPrefs.SetInt("music", _music);
 			PlayerPrefs.Save();

@@ -96,7 +96,7 @@ public class LootManager : MonoBehaviour {
 		// gives 30/40 = 0.75.
 		int createdElementsCount = lootableElementsCount - destroyedElementsCount;
 		Debug.Log((float)createdElementsCount+" / "+(float)lootableElementsCount);		
-		float pct = ((float)createdElementsCount/(float)lootableElementsCount);
+		float pct = ((float)createdElementsCount/lootableElementsCount);
 		if(pct > 1){
 			pct = 1;
 		}
