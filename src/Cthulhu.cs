@@ -1564,18 +1564,18 @@ public class Cthulhu : MonoBehaviour
             // Destroyed targets still in the list compare equal to null. They are gathered in
             // toClear and removed after the loop, because a List cannot be changed while foreach
             // walks it.
-            foreach (Transform transform in enemiesOnCollision)
+            foreach (Transform enemy in enemiesOnCollision)
             {
-                if (transform != null)
+                if (enemy != null)
                 {
                     // A tentacle strike passes over consumable enemies, so they are not damaged
                     // while being grabbed.
-                    if (tentaclePunch && transform.GetComponent<EnemyConsumable>() != null) {
+                    if (tentaclePunch && enemy.GetComponent<EnemyConsumable>() != null) {
                         continue;
                     }
-                    Vector3 pos = transform.position;
+                    Vector3 pos = enemy.position;
                     
-					BaseEnemy e =  transform.GetComponent<BaseEnemy>();
+					BaseEnemy e =  enemy.GetComponent<BaseEnemy>();
 					
 					if(e != null)
                     {
@@ -1607,79 +1607,79 @@ public class Cthulhu : MonoBehaviour
                         calculatedPunchDamageMultiplier = calculatedPunchDamageMultiplier + (5 * GameData.instance.stat_tentacle);
                     }
                     
-                    if (transform.GetComponent<Shoglet>() != null) {
-                        transform.GetComponent<Shoglet>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
+                    if (enemy.GetComponent<Shoglet>() != null) {
+                        enemy.GetComponent<Shoglet>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
                        Audio.GetInstance().audioManager.Play(punchFX[UnityEngine.Random.Range(0,punchFX.Length)],cthulhu);
                     }
 
-                    if (transform.GetComponent<BridgeBox>() != null) {
-                        transform.GetComponent<BridgeBox>().HitMe(power * calculatedPunchDamageMultiplier);
+                    if (enemy.GetComponent<BridgeBox>() != null) {
+                        enemy.GetComponent<BridgeBox>().HitMe(power * calculatedPunchDamageMultiplier);
                         Audio.GetInstance().audioManager.Play(punchFX[UnityEngine.Random.Range(0,punchFX.Length)],cthulhu);
                     }
 
-                    if (transform.GetComponent<Zeppelin>() != null) {
-                        transform.GetComponent<Zeppelin>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
+                    if (enemy.GetComponent<Zeppelin>() != null) {
+                        enemy.GetComponent<Zeppelin>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
                     }
-                    if (transform.GetComponent<Ballon>() != null) {
-                        transform.GetComponent<Ballon>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
+                    if (enemy.GetComponent<Ballon>() != null) {
+                        enemy.GetComponent<Ballon>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
                     }
 
-                    if (transform.GetComponent<CubeBomb>() != null) {
+                    if (enemy.GetComponent<CubeBomb>() != null) {
                         // Bombs break only in the giant form and take flat power with no
                         // multiplier.
                         if (mode == MODE_HORROR) {
-                            transform.GetComponent<CubeBomb>().ReceiveDamage(power);
+                            enemy.GetComponent<CubeBomb>().ReceiveDamage(power);
                         } else {
                             Audio.GetInstance().audioManager.Play("sfx_litte_tokl_hit");
-                            string[] text = { "Easy there, sir. You'll need to be quite a bit BIGGER to break through SOLID YUGGOTHIAN TOK'L.",
+                            string[] tokHintLines = { "Easy there, sir. You'll need to be quite a bit BIGGER to break through SOLID YUGGOTHIAN TOK'L.",
                                           "Might I suggest you locate an UNSPEAKABLE HEART? That should do the trick." };
                             if(GameData.instance.GetTutorialStateByLevelAndPosition(LevelData.level.levelID,100) == false)
                             {
-                                tutorial.ShowMultiTextTutorial(text, 100, null);
+                                tutorial.ShowMultiTextTutorial(tokHintLines, 100, null);
                             }
                             else
                             {
-                                tutorial.textArray = text;
+                                tutorial.textArray = tokHintLines;
                                 gui.ShowNyan();
                             }
                         }
                     }
 
-                    if (transform.GetComponent<BaseEnemy>() != null)
+                    if (enemy.GetComponent<BaseEnemy>() != null)
                     {
-                        ApplyShardEffect(transform);
-                        transform.GetComponent<BaseEnemy>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
+                        ApplyShardEffect(enemy);
+                        enemy.GetComponent<BaseEnemy>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
                         punchsfxToPlay = punchFX[UnityEngine.Random.Range(0,punchFX.Length)];
                     }
 
-                    if (transform.GetComponent<FlyingEnemy>() != null)
+                    if (enemy.GetComponent<FlyingEnemy>() != null)
                     {
-                        ApplyShardEffect(transform);
-                        transform.GetComponent<FlyingEnemy>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
+                        ApplyShardEffect(enemy);
+                        enemy.GetComponent<FlyingEnemy>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
                         punchsfxToPlay = punchFX[UnityEngine.Random.Range(0, punchFX.Length)];
                     }
 
-                    if (transform.GetComponent<DestroyableBox>() != null)
+                    if (enemy.GetComponent<DestroyableBox>() != null)
                     {
-                        transform.GetComponent<DestroyableBox>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
+                        enemy.GetComponent<DestroyableBox>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
                         punchsfxToPlay = punchFX[UnityEngine.Random.Range(0, punchFX.Length)];
                     }
 
-                    if (transform.GetComponent<PropaneTank>() != null) {
-                        transform.GetComponent<PropaneTank>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
+                    if (enemy.GetComponent<PropaneTank>() != null) {
+                        enemy.GetComponent<PropaneTank>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
                         punchsfxToPlay = punchFX[UnityEngine.Random.Range(0, punchFX.Length)];
                     }
 
-                    if (transform.GetComponent<BossHouse>() != null)
+                    if (enemy.GetComponent<BossHouse>() != null)
                     {
                         hitStars.GetNext(base.transform.position);
-                        transform.GetComponent<BossHouse>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
+                        enemy.GetComponent<BossHouse>().ReceiveDamage(power * calculatedPunchDamageMultiplier);
                         punchsfxToPlay = punchFX[UnityEngine.Random.Range(0, punchFX.Length)];
                     }
                 }
                 else
                 {
-                    toClear.Add(transform);
+                    toClear.Add(enemy);
                 }
             }
 
@@ -1730,21 +1730,21 @@ public class Cthulhu : MonoBehaviour
             string[] punchs = { "punch5", "punch6", "punch7", "punch8" };
             Audio.GetInstance().audioManager.Play(punchs[UnityEngine.Random.Range(0,punchs.Length)], transform);
             List<Transform> toClear = new List<Transform>();
-            foreach (Transform transform in enemiesOnCollision)
+            foreach (Transform enemy in enemiesOnCollision)
             {
-                if (transform != null)
+                if (enemy != null)
                 {
 
-                    Vector3 pos = transform.position;
+                    Vector3 pos = enemy.position;
                     hitStars.GetNext(new Vector3(pos.x, pos.y, pos.z - 1));
-                    if (transform.GetComponent<Shoglet>() != null)
+                    if (enemy.GetComponent<Shoglet>() != null)
                     {
-                        transform.GetComponent<Shoglet>().ReceiveDamage(100);   
+                        enemy.GetComponent<Shoglet>().ReceiveDamage(100);   
                     }
                 }
                 else
                 {
-                    toClear.Add(transform);
+                    toClear.Add(enemy);
                 }
             }
 

@@ -1,12 +1,7 @@
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public class Dragguer : MonoBehaviour
 {
-    public Dragguer()
-    {
-    }
-
     private void Start()
     {
     }

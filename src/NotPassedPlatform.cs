@@ -1,12 +1,7 @@
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public class NotPassedPlatform : MonoBehaviour
 {
-    public NotPassedPlatform()
-    {
-    }
-
     private void Start()
     {
 
