@@ -24,8 +24,8 @@ public class BuyCircles : MonoBehaviour
 
 	private void OnEnable()
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Alert") as GameObject);
-		this.alert = gameObject.GetComponent<GUIAlert>();
+		GameObject alertObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Alert") as GameObject);
+		this.alert = alertObject.GetComponent<GUIAlert>();
 		GameData.androidBuy.OnMakePurchaseOK += new Action<string>(this.OnAndroidMakePurchaseOK);
 		GameData.androidBuy.OnProductListRequestFailed += new Action<string>(this.OnAndroidProductListRequestFailed);
 		GameData.androidBuy.OnProductUnlockBuyed += new Action(this.OnAndroidProductUnlockBuyed);
@@ -153,22 +153,22 @@ public class BuyCircles : MonoBehaviour
 
 	private void OnClickButton(GameObject bot)
 	{
-		string name = bot.name;
-		if (name != null)
+		string buttonName = bot.name;
+		if (buttonName != null)
 		{
-			if (name == "buy1")
+			if (buttonName == "buy1")
 			{
 				this.makePurchase(new ItemData("10,000 chaos stars", "buy", 0, "stars1", "typeInApp", InAppCodes.small_stars_chest, string.Empty));
 				this.chaosBuyAmount = 10000;
 				return;
 			}
-			if (name == "buy2")
+			if (buttonName == "buy2")
 			{
 				this.makePurchase(new ItemData("10,000 chaos stars", "buy", 0, "stars2", "typeInApp", InAppCodes.medium_stars_chest, string.Empty));
 				this.chaosBuyAmount = 50000;
 				return;
 			}
-			if (!(name == "buy3"))
+			if (buttonName != "buy3")
 			{
 				return;
 			}

@@ -319,7 +319,7 @@ public class DrapPanel : MonoBehaviour
 				GameData.ga.LogEvent("Shop_Buy", "TYPE_IN_APP", this.itemsInfo[id].name, 1L);
 				return;
 			}
-			if (!(type == ItemData.TYPE_DECORATIVE))
+			if (type != ItemData.TYPE_DECORATIVE)
 			{
 				return;
 			}

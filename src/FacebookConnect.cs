@@ -63,13 +63,13 @@ public class FacebookConnect : MonoBehaviour
 		}
 		// The message is built only after the profile arrives, because it needs the player's first
 		// name.
-		Dictionary<string, string> dictionary = Util.DeserializeJSONProfile(result.Text);
-		string name = dictionary["first_name"];
-		string messageByLevel = this.GetMessageByLevel(name);
-		string text = "https://play.google.com/store/apps/details?id=com.evderen.cthulhu";
+		Dictionary<string, string> profile = Util.DeserializeJSONProfile(result.Text);
+		string firstName = profile["first_name"];
+		string messageByLevel = this.GetMessageByLevel(firstName);
+		string storeLink = "https://play.google.com/store/apps/details?id=com.evderen.cthulhu";
 		// Posts as the logged-in user. The same store link is used as both the target and the
 		// action link.
-		FB.Feed(FB.IsLoggedIn ? FB.UserId : "guest", text, "Brawl of Cthulhu", messageByLevel, messageByLevel, "http://evderen.com/GAMES/cthulhu/icon/icon114.png", string.Empty, "Brag", text, string.Empty, null, new FacebookDelegate(this.OnFeedComplete));
+		FB.Feed(FB.IsLoggedIn ? FB.UserId : "guest", storeLink, "Brawl of Cthulhu", messageByLevel, messageByLevel, "http://evderen.com/GAMES/cthulhu/icon/icon114.png", string.Empty, "Brag", storeLink, string.Empty, null, new FacebookDelegate(this.OnFeedComplete));
 	}
 
 	private void OnFeedComplete(FBResult result)
@@ -80,66 +80,66 @@ public class FacebookConnect : MonoBehaviour
 
 	private string GetMessageByLevel(string name)
 	{
-		string text = string.Empty;
+		string message = string.Empty;
 		// With no level loaded, the default message is returned without a destruction percent.
 		if (LevelData.level == null)
 		{
-			text = "Ia! Ia!  (--NAME--) just rose from the RUINS OF R'LYEH in BRAWL OF CTHULHU for iPad!";
-			return text.Replace("(--NAME--)", name);
+			message = "Ia! Ia!  (--NAME--) just rose from the RUINS OF R'LYEH in BRAWL OF CTHULHU for iPad!";
+			return message.Replace("(--NAME--)", name);
 		}
 		switch (LevelData.level.levelID)
 		{
 			case 1:
-			text = "Ia! Ia!  (--NAME--) just rose from the RUINS OF R'LYEH in BRAWL OF CTHULHU for iPad!";
+			message = "Ia! Ia!  (--NAME--) just rose from the RUINS OF R'LYEH in BRAWL OF CTHULHU for iPad!";
 			break;
 			case 2:
-			text = "Unlike you, (--NAME--) totally just dominated CARGO BAY in BRAWL OF CTHULHU for iPad!";
+			message = "Unlike you, (--NAME--) totally just dominated CARGO BAY in BRAWL OF CTHULHU for iPad!";
 			break;
 			case 3:
-			text = "BLAM! (--NAME--) just showed OCEANSIDE DRIVE what's what in BRAWL OF CTHULHU for iPad!";
+			message = "BLAM! (--NAME--) just showed OCEANSIDE DRIVE what's what in BRAWL OF CTHULHU for iPad!";
 			break;
 			case 4:
-			text = "DING DONG! (--NAME--) just delivered a hot slice of doom to SUBURBIA in BRAWL OF CTHULHU for iPad!";
+			message = "DING DONG! (--NAME--) just delivered a hot slice of doom to SUBURBIA in BRAWL OF CTHULHU for iPad!";
 			break;
 			case 5:
-			text = "SPLAT!  (--NAME--) just subjugated the HIVE QUEEN LARVA in BRAWL OF CTHULHU for iPad!";
+			message = "SPLAT!  (--NAME--) just subjugated the HIVE QUEEN LARVA in BRAWL OF CTHULHU for iPad!";
 			break;
 			case 6:
-			text = "It's a squid! It's a god! It's (--NAME--) totally leveling SAN DIABLO CITY in BRAWL OF CTHULHU for iPad!";
+			message = "It's a squid! It's a god! It's (--NAME--) totally leveling SAN DIABLO CITY in BRAWL OF CTHULHU for iPad!";
 			break;
 			case 7:
-			text = "BOOOM BABY! (--NAME--) just dominated BOOMTOWN in BRAWL OF CTHULHU for iPad!";
+			message = "BOOOM BABY! (--NAME--) just dominated BOOMTOWN in BRAWL OF CTHULHU for iPad!";
 			break;
 			case 8:
-			text = "Ice to meet you! (--NAME--) just snowplowed DUNWICH DRIFTS in BRAWL OF CTHULHU for iPad!";
+			message = "Ice to meet you! (--NAME--) just snowplowed DUNWICH DRIFTS in BRAWL OF CTHULHU for iPad!";
 			break;
 			case 9:
-			text = "Oh SNAP! (--NAME--) just delivered a hot, tentacle sandwich to the MI-GO SWARM LORD in BRAWL OF CTHULHU for iPad!";
+			message = "Oh SNAP! (--NAME--) just delivered a hot, tentacle sandwich to the MI-GO SWARM LORD in BRAWL OF CTHULHU for iPad!";
 			break;
 			case 10:
-			text = "Step right up! (--NAME--) just closed down PLACID ISLAND AMUSEMENT PARK with his fist in BRAWL OF CTHULHU for iPad!";
+			message = "Step right up! (--NAME--) just closed down PLACID ISLAND AMUSEMENT PARK with his fist in BRAWL OF CTHULHU for iPad!";
 			break;
 			case 11:
-			text = "Here to DA ... GON tomorrow! (--NAME--) just wiped INNSMOUTH HARBOR off the map in BRAWL OF CTHULHU for iPad!";
+			message = "Here to DA ... GON tomorrow! (--NAME--) just wiped INNSMOUTH HARBOR off the map in BRAWL OF CTHULHU for iPad!";
 			break;
 			case 13:
-			text = "SCHOOLED! (--NAME--) just tentacle-whipped MISKATONIC UNIVERSITY in BRAWL OF CTHULHU for iPad!";
+			message = "SCHOOLED! (--NAME--) just tentacle-whipped MISKATONIC UNIVERSITY in BRAWL OF CTHULHU for iPad!";
 			break;
 			case 14:
-			text = "There can be only one! (--NAME--) just converted MECHA-THULHU into scrap in BRAWL OF CTHULHU for iPad!";
+			message = "There can be only one! (--NAME--) just converted MECHA-THULHU into scrap in BRAWL OF CTHULHU for iPad!";
 			break;
 			case 15:
-			text = "YUGGOTH to be kidding me! (--NAME--) just dethroned the MI-GO HIVE QUEEN in BRAWL OF CTHULHU for iPad!";
+			message = "YUGGOTH to be kidding me! (--NAME--) just dethroned the MI-GO HIVE QUEEN in BRAWL OF CTHULHU for iPad!";
 			break;
 			default:
-			text = "Ia! Ia!  (--NAME--) just rose from the RUINS OF R'LYEH in BRAWL OF CTHULHU for iPad!";
+			message = "Ia! Ia!  (--NAME--) just rose from the RUINS OF R'LYEH in BRAWL OF CTHULHU for iPad!";
 			break;
 		}
 		// Appends the percent text as currently shown on the win screen.
-		text = text + " Destrcution Percent: " + LevelData.gui.win.destructionPercent.text + "%";
-		text = text.Replace("(--NAME--)", name);
-		Debug.Log("message " + text);
-		return text;
+		message = message + " Destrcution Percent: " + LevelData.gui.win.destructionPercent.text + "%";
+		message = message.Replace("(--NAME--)", name);
+		Debug.Log("message " + message);
+		return message;
 	}
 
 	/// <summary>

@@ -194,9 +194,9 @@ public class GameGUI : MonoBehaviour
 	}
 
 	public int GetHorrorInClayAmount(){
-		string text = transform.Find ("top_left/horrorInClay/Label").GetComponent<UILabel>().text;
+		string amountText = transform.Find ("top_left/horrorInClay/Label").GetComponent<UILabel>().text;
 		int result = 0;
-		if(int.TryParse(text, out result))
+		if(int.TryParse(amountText, out result))
 			return result;
 		else
 			return 0;
@@ -254,11 +254,11 @@ public class GameGUI : MonoBehaviour
 		if(amount > 100){
 			heartType = "horror";
 			normal_bar.fillAmount = 1f;
-			horror_bar.fillAmount = (((float)amount)-100F) / 100f;
+			horror_bar.fillAmount = (amount-100F) / 100f;
 		}else{
 			heartType = "normal";
 			horror_bar.fillAmount = 0f;
-			normal_bar.fillAmount = (float)amount / 100f;
+			normal_bar.fillAmount = amount / 100f;
 		}
 	}
 

@@ -150,7 +150,6 @@ public class LeftPanel : MonoBehaviour {
 		switch (name)
 		{
 			case "health":
-				int health_price = 100 + 50*GameData.instance.stat_health;
 			    if(GameData.instance.skill_stones > 0)
 			    {
 			    	GameData.instance.skill_stones--;
@@ -165,7 +164,6 @@ public class LeftPanel : MonoBehaviour {
 				}
 				break;
 			case "punch":
-				health_price = 100 + 50*GameData.instance.stat_health;
 				if(GameData.instance.skill_stones > 0)
 			    {
 			    	GameData.instance.skill_stones--;
@@ -179,7 +177,6 @@ public class LeftPanel : MonoBehaviour {
 				}
 				break;
 			case "spit":
-				health_price = 100 + 50*GameData.instance.stat_health;
 				if(GameData.instance.skill_stones > 0)
 			    {
 			    	GameData.instance.skill_stones--;
@@ -193,7 +190,6 @@ public class LeftPanel : MonoBehaviour {
 				}
 				break;
 			case "jump":
-				health_price = 100 + 50*GameData.instance.stat_health;
 				if(GameData.instance.skill_stones > 0)
 			    {
 			    	GameData.instance.skill_stones--;

@@ -196,8 +196,7 @@ public class Level : MonoBehaviour {
 		
 		LevelData.CthuluInstance.life   = 100;
 		LevelData.Cthulu.gameObject.SetActive(true);
-		GameData gameData = GameData.instance;
-		int horrorInClayAmount = --gameData.horrorInClay;
+		int horrorInClayAmount = --GameData.instance.horrorInClay;
 		LevelData.gui.SetHorrorInClayAmount(horrorInClayAmount);
 		// Removes a leftover potion effect and resets both sprite tints so the revived character
 		// looks normal.
@@ -214,9 +213,9 @@ public class Level : MonoBehaviour {
 		if(levelID==15)
 		{
 			GameObject Yuggoth = GameObject.Find("Yuggoth");
-			Vector3 vector =Yuggoth.transform.position;
-			vector.x-=15;
-			Yuggoth.transform.position = vector;
+			Vector3 position =Yuggoth.transform.position;
+			position.x-=15;
+			Yuggoth.transform.position = position;
 		}
 
 		// Unpauses only after all revive state is restored.

@@ -10,7 +10,7 @@ public class Tutorial : MonoBehaviour
 	private void Awake()
 	{
 		this.texto.gameObject.SetActive(false);
-		this.textoBack.gameObject.SetActive(false);
+		this.textoBack.SetActive(false);
 		this.amigo.SetActive(false);
 		this.arrow = base.transform.Find("arrow").gameObject;
 		this.arrow.SetActive(false);
@@ -20,7 +20,7 @@ public class Tutorial : MonoBehaviour
 
 	public void ShowTutorial(string pTexto, bool pUseArrow, int id)
 	{
-		this.amigo.gameObject.SetActive(false);
+		this.amigo.SetActive(false);
 		// Cancels the exit steps still pending from the last dialog, so they cannot end the pause
 		// or switch the companion off in the middle of this one.
 		base.CancelInvoke("AmigoHide");
@@ -51,7 +51,7 @@ public class Tutorial : MonoBehaviour
 
 	private void OnAmigoShow()
 	{
-		this.amigo.gameObject.SetActive(true);
+		this.amigo.SetActive(true);
 	}
 
 	private void ShowArrowInvoke()
@@ -79,7 +79,7 @@ public class Tutorial : MonoBehaviour
 		base.gameObject.SetActive(true);
 		this.textArray = pTexto;
 		this.textCount = 0;
-		this.amigo.gameObject.SetActive(true);
+		this.amigo.SetActive(true);
 		this.texto.text = pTexto[0];
 		this.useArrow = true;
 		this.arrow.SetActive(false);
@@ -159,7 +159,7 @@ public class Tutorial : MonoBehaviour
 
 	private void ShowTextoBack()
 	{
-		this.textoBack.gameObject.SetActive(true);
+		this.textoBack.SetActive(true);
 	}
 
 	private void ShowTexto()
