@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public class GearGO : MonoBehaviour
@@ -7,10 +6,6 @@ public class GearGO : MonoBehaviour
     public MarketPopUp popup;
 
     public Market father;
-
-    public GearGO()
-    {
-    }
 
     private void Start()
     {
@@ -24,30 +19,30 @@ public class GearGO : MonoBehaviour
 
     private void setGearItems()
     {
-        int num = 0;
+        int blockedCount = 0;
         for (int i = 0; i < GameData.instance.gear.Length; i++)
         {
             Gear gear = GameData.instance.gear[i];
             Transform itemTransform = base.transform.Find("item" + (i + 1).ToString());
             GameObject hanger = itemTransform.Find("percha").gameObject;
-            UISprite component = itemTransform.Find("icon").GetComponent<UISprite>();
-            hanger.gameObject.SetActive(false);
+            UISprite icon = itemTransform.Find("icon").GetComponent<UISprite>();
+            hanger.SetActive(false);
             if (gear.type == "blocked")
             {
-                num++;
-                component.spriteName = "inventory_candad";
-                component.gameObject.SetActive(true);
+                blockedCount++;
+                icon.spriteName = "inventory_candad";
+                icon.gameObject.SetActive(true);
             }
             else
             {
                 if (gear.type == "empty")
                 {
-                    component.gameObject.SetActive(false);
+                    icon.gameObject.SetActive(false);
                 }
                 else
                 {
-                    component.spriteName = gear.name;
-                    component.gameObject.SetActive(true);
+                    icon.spriteName = gear.name;
+                    icon.gameObject.SetActive(true);
                     if (gear.type == "putted")
                     {
                         hanger.SetActive(true);
@@ -55,7 +50,7 @@ public class GearGO : MonoBehaviour
                 }
             }
         }
-        if (num > 0)
+        if (blockedCount > 0)
         {
             base.transform.Find("unlockBot").gameObject.SetActive(true);
             base.transform.Find("unlock").gameObject.SetActive(true);
@@ -67,20 +62,20 @@ public class GearGO : MonoBehaviour
 
     private void OnClickGearItem(GameObject item)
     {
-        string name = item.transform.parent.name;
-        int num = int.Parse(name.Remove(0, 4)) - 1;
-        if (GameData.instance.gear[num].type != "blocked" && GameData.instance.gear[num].type != "empty")
+        string slotName = item.transform.parent.name;
+        int slotIndex = int.Parse(slotName.Remove(0, 4)) - 1;
+        if (GameData.instance.gear[slotIndex].type != "blocked" && GameData.instance.gear[slotIndex].type != "empty")
         {
-            GameData.instance.WearGear(GameData.instance.gear[num].name);
+            GameData.instance.WearGear(GameData.instance.gear[slotIndex].name);
             this.setGearItems();
-            this.father.DressCthulhu(GameData.instance.gear[num].name);
+            this.father.DressCthulhu(GameData.instance.gear[slotIndex].name);
             return;
         }
-        if (GameData.instance.gear[num].type == "empty")
+        if (GameData.instance.gear[slotIndex].type == "empty")
         {
             GameData.instance.WearGear("No ONE");
             this.setGearItems();
-            this.father.DressCthulhu(GameData.instance.gear[num].name);
+            this.father.DressCthulhu(GameData.instance.gear[slotIndex].name);
         }
     }
 
@@ -101,10 +96,7 @@ public class GearGO : MonoBehaviour
 
     private void OnClickAUnlock()
     {
-        if (LevelData.market_pause)
-        {
-        }
-        else
+        if (!LevelData.market_pause)
         {
             Audio.GetInstance().audioManager.Play("sfx_SHOP_purchase");
             if (GameData.instance.chaosStars >= 1000)

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public class InventoryGO : MonoBehaviour
@@ -6,10 +5,6 @@ public class InventoryGO : MonoBehaviour
     public MarketPopUp popup;
 
     public Market father;
-
-    public InventoryGO()
-    {
-    }
 
     private void Start()
     {
@@ -23,42 +18,42 @@ public class InventoryGO : MonoBehaviour
 
     private void setInventoryItems()
     {
-        int num = 0;
+        int blockedCount = 0;
         for (int i = 0; i < GameData.instance.inventory.Length; i++)
         {
             Inventory inventory = GameData.instance.inventory[i];
-            Transform transform = base.transform.Find("item" + (i + 1).ToString());
-            UILabel component = transform.Find("amount").GetComponent<UILabel>();
-            GameObject gameObject = transform.Find("black_circle").gameObject;
-            UISprite component2 = transform.Find("icon").GetComponent<UISprite>();
+            Transform slot = base.transform.Find("item" + (i + 1).ToString());
+            UILabel amountLabel = slot.Find("amount").GetComponent<UILabel>();
+            GameObject blackCircle = slot.Find("black_circle").gameObject;
+            UISprite icon = slot.Find("icon").GetComponent<UISprite>();
 
             if (inventory.name == "blocked")
             {
-                num++;
-                component2.spriteName = "inventory_candad";
-                component2.gameObject.SetActive(true);
-                gameObject.gameObject.SetActive(false);
-                component.gameObject.SetActive(false);
+                blockedCount++;
+                icon.spriteName = "inventory_candad";
+                icon.gameObject.SetActive(true);
+                blackCircle.SetActive(false);
+                amountLabel.gameObject.SetActive(false);
             }
             else
             {
                 if (inventory.name == "empty")
                 {
-                    component2.gameObject.SetActive(false);
-                    gameObject.gameObject.SetActive(false);
-                    component.gameObject.SetActive(false);
+                    icon.gameObject.SetActive(false);
+                    blackCircle.SetActive(false);
+                    amountLabel.gameObject.SetActive(false);
                 }
                 else
                 {
-                    component2.spriteName = inventory.name;
-                    component2.gameObject.SetActive(true);
-                    gameObject.gameObject.SetActive(true);
-                    component.gameObject.SetActive(true);
-                    component.text = inventory.value.ToString();
+                    icon.spriteName = inventory.name;
+                    icon.gameObject.SetActive(true);
+                    blackCircle.SetActive(true);
+                    amountLabel.gameObject.SetActive(true);
+                    amountLabel.text = inventory.value.ToString();
                 }
             }
         }
-        if (num > 0)
+        if (blockedCount > 0)
         {
             base.transform.Find("unlockBot").gameObject.SetActive(true);
             base.transform.Find("unlock").gameObject.SetActive(true);
@@ -89,10 +84,7 @@ public class InventoryGO : MonoBehaviour
 
     private void OnClickAUnlock()
     {
-        if (LevelData.market_pause)
-        {
-        }
-        else
+        if (!LevelData.market_pause)
         {
             Audio.GetInstance().audioManager.Play("sfx_SHOP_purchase");
             if (GameData.instance.chaosStars >= 1000)

@@ -26,7 +26,7 @@ public class WinScript : MonoBehaviour
 	{
 		this.destructionPercent = base.transform.Find("destruction/percent").GetComponent<UILabel>();
 		this.destructionSprite = base.transform.Find("destruction/green").GetComponent<UISprite>();
-		UnityEngine.Debug.Log("PER " + base.transform.Find("destruction/percent"));
+		Debug.Log("PER " + base.transform.Find("destruction/percent"));
 		this.halo = base.transform.Find("halo").gameObject;
 		this.chaosStars = base.transform.Find("area/chaosStars").GetComponent<UILabel>();
 		this.allChaosStars = base.transform.Find("area/allChaosStars").GetComponent<UILabel>();
@@ -51,20 +51,17 @@ public class WinScript : MonoBehaviour
 		this.itemBonus.text = item_bonus.ToString();
 		this.secretBonus.text = secret_bonus.ToString();
 		this.batleBonus.text = battle_bonus.ToString();
-		UnityEngine.Debug.Log("LevelData.level.levelID " + LevelData.level.levelID);
+		Debug.Log("LevelData.level.levelID " + LevelData.level.levelID);
 		GameData.instance.SetLevelPercent(LevelData.level.levelID - 1, percent);
 		Audio.GetInstance().audioManager.Play("sfx_big_finishing_taunt2");
-		GameData.ga.LogEvent("GameOver", "Win", "Level " + LevelData.level.levelID, (long)chaos_stars);
-		int num = 0;
+		GameData.ga.LogEvent("GameOver", "Win", "Level " + LevelData.level.levelID, chaos_stars);
 		if (GameData.instance.keystones[LevelData.level.levelID - 1])
 		{
 			this.migo.color = Color.white;
-			num++;
 		}
 		if (GameData.instance.bonuses[LevelData.level.levelID - 1])
 		{
 			this.lockWin.color = Color.white;
-			num++;
 		}
 	}
 
@@ -77,7 +74,6 @@ public class WinScript : MonoBehaviour
 
 	private void OnClickFB()
 	{
-		FacebookConnect component = base.transform.GetComponent<FacebookConnect>();
-		component.ExecFBInit();
+		base.transform.GetComponent<FacebookConnect>().ExecFBInit();
 	}
 }
